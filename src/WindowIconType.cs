@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Serialized by position; inserting before Eye shifts every later stored icon type.
+/// </summary>
+[Serializable]
+public enum WindowIconType
+{
+	None,
+	Custom,
+	Quiz,
+	OtherGame,
+	TextGame,
+	Eye,
+}
