@@ -114,7 +114,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
     public virtual IEnumerator DoFadeOut(string _projectId)
     {
         projectId = _projectId;
-        fadeOutCamera = k.loader.GetCamera();
+        fadeOutCamera = k.loader.GetLoaderCamera();
         kCameraControl fromCamera = k.cameraManager.GetCurrentCamera();
         kCameraControl toCamera = fadeOutCamera;
         TransitionFadeSettings fadeSettings = new TransitionFadeSettings();

@@ -6,7 +6,6 @@ using System.Net.Sockets;
 
 
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Values are explicit so stored integers keep meaning; never renumber existing members.

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Networking;
-using UnityEngine.UI;
 
 /// <summary>
 /// Both enums serialize by position, so reordering members alters saved windows.

@@ -9,7 +9,7 @@ public class kDefault : kAsset
 {
     public int foo;
 
-    public override int Foo(int arg1, int arg2)
+    public virtual int Foo(int arg1, int arg2)
     {
         return 0;
     }

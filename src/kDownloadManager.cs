@@ -328,19 +328,19 @@ public override void Start() {
 	downloadDirectory = Application.persistentDataPath + "/TempDownloadFiles/";
 }
 
-public override string GetDownloadDirectory() {
+public virtual string GetDownloadDirectory() {
 	return downloadDirectory;
 }
 
-public override bool UseProxy() {
+public virtual bool UseProxy() {
 	return useProxy;
 }
 
-public override WebProxy GetProxy() {
+public virtual WebProxy GetProxy() {
 	return proxy;
 }
 
-public override void SetProxySettings(string _server, string _username, string _password) {
+public virtual void SetProxySettings(string _server, string _username, string _password) {
 	credentials = new NetworkCredential(_username, _password);
 	// Sets the proxy with local addresses bypassed, and turns proxy mode on for every later
 	// download.
@@ -348,11 +348,11 @@ public override void SetProxySettings(string _server, string _username, string _
 	useProxy = true;
 }
 
-public override DownloadStruct CreateDownload(string _url) {
+public virtual DownloadStruct CreateDownload(string _url) {
 	return CreateDownload(_url, true);
 }
 
-public override DownloadStruct CreateDownload(string _url, bool _useExisting) {
+public virtual DownloadStruct CreateDownload(string _url, bool _useExisting) {
 	int i;
 	
 	_url = kUtils.AddHttpProtocol(_url);
@@ -371,7 +371,7 @@ public override DownloadStruct CreateDownload(string _url, bool _useExisting) {
 	return new DownloadStruct(_url);
 }
 
-public override DownloadStruct CreateDownload(string _url, int _version, int _crc) {
+public virtual DownloadStruct CreateDownload(string _url, int _version, int _crc) {
 	int i;
 	
 	_url = kUtils.AddHttpProtocol(_url);
@@ -386,7 +386,7 @@ public override DownloadStruct CreateDownload(string _url, int _version, int _cr
 	return new DownloadStruct(_url, _version, _crc);
 }
 
-public override void AddDownload(DownloadStruct _download) {
+public virtual void AddDownload(DownloadStruct _download) {
 	bool found = false;
 	
 	foreach (DownloadStruct download in downloads) {
@@ -398,7 +398,7 @@ public override void AddDownload(DownloadStruct _download) {
 		downloads = (DownloadStruct[])RuntimeServices.AddArrays(typeof(DownloadStruct), downloads, new DownloadStruct[] {_download});
 }
 
-public override void RemoveDownload(DownloadStruct _download) {
+public virtual void RemoveDownload(DownloadStruct _download) {
 	DownloadStruct[] newItemArray = new DownloadStruct[0];
 	
 	foreach (DownloadStruct download in downloads) {
@@ -412,7 +412,7 @@ public override void RemoveDownload(DownloadStruct _download) {
 /// <summary>
 /// Only read-only entries survive, so cached downloads stay reusable across a clear.
 /// </summary>
-public override void ClearDownloads() {
+public virtual void ClearDownloads() {
 	DownloadStruct[] newItemArray = new DownloadStruct[0];
 	
 	for(int i = 0; i < downloads.Length; i++) {
@@ -427,7 +427,7 @@ public override void ClearDownloads() {
 /// Removes every file in the temporary folder, including ones that downloads still in progress may
 /// be writing.
 /// </summary>
-public override void DeleteDownloadedFiles() {
+public virtual void DeleteDownloadedFiles() {
 	if (Directory.Exists(downloadDirectory)) {
 		var fileEntries = Directory.GetFiles(downloadDirectory);
 		

@@ -41,7 +41,7 @@ public class kImageDrop : kAsset
 			StartCoroutine_Auto(DoScreenShot());
 	}
 	
-	public override IEnumerator DoScreenShot()
+	public virtual IEnumerator DoScreenShot()
 	{
 		kImageDrop kScreenshot = this;
 		// Only switches to full screen when it is not already on and the game is not paused. A
@@ -101,7 +101,7 @@ public class kImageDrop : kAsset
 		k.events.DoScreenshotTaken();
 	}
 	
-	public override IEnumerator DoExerciseShot()
+	public virtual IEnumerator DoExerciseShot()
 	{
 		// State data is built both before and after the render. The render only uses the camera,
 		// so the second call rebuilds the same text with the scene as it looks just after capture;
@@ -184,12 +184,12 @@ public class kImageDrop : kAsset
 		k.service.SendMsgToValdatroBook();
 	}
 	
-	public override bool IsTakingScreenshot()
+	public virtual bool IsTakingScreenshot()
 	{
 		return switchToFullScreen;
 	}
 	
-	public override void SendBoardGameDatas()
+	public virtual void SendBoardGameDatas()
 	{
 		kImageDrop kScreenshot = this;
 		// The board game sends no image and no exercise type; the type goes in the last argument.
@@ -197,7 +197,7 @@ public class kImageDrop : kAsset
 		k.service.SendMsgToValdatroBook();
 	}
 	
-	public override bool HasTextForExercise()
+	public virtual bool HasTextForExercise()
 	{
 		bool result = false;
 		

@@ -141,7 +141,7 @@ public class kRelatedPage : kPage
 		base.Initialize();
 	}
 
-	public override void ClearRelated()
+	public virtual void ClearRelated()
 	{
 		loaded = false;
 		completed = false;
@@ -149,12 +149,12 @@ public class kRelatedPage : kPage
 		related = new RelatedStruct[0];
 	}
 
-	public override void UpdateRelated()
+	public virtual void UpdateRelated()
 	{
 		UpdateRelated(false);
 	}
 
-	public override void UpdateRelated(bool _showWindow)
+	public virtual void UpdateRelated(bool _showWindow)
 	{
 		ResetScrollPosition();
 
@@ -177,7 +177,7 @@ public class kRelatedPage : kPage
 		StartCoroutine(GetRelatedData(_showWindow));
 	}
 
-	public override bool HasRelated()
+	public virtual bool HasRelated()
 	{
 		return related.Length > 0;
 	}
@@ -203,7 +203,7 @@ public class kRelatedPage : kPage
 		StartCoroutine(Show());
 	}
 
-	public override void DoShow()
+	public virtual void DoShow()
 	{
 		if (HasRelated())
 		{
@@ -217,7 +217,7 @@ public class kRelatedPage : kPage
 		}
 	}
 
-	public override string GetBaseRelatedUrl()
+	public virtual string GetBaseRelatedUrl()
 	{
 		string url = string.Empty;
 		string baseUrl = string.Empty;
@@ -235,7 +235,7 @@ public class kRelatedPage : kPage
 		return url;
 	}
 
-	public override void ResetRects()
+	public virtual void ResetRects()
 	{
 		int i;
 		for (i = 0; i < related.Length; i++)

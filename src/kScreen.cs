@@ -121,7 +121,7 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="Vector2"/>
 	/// </returns>
-	public override Vector2 GetOriginalWindowSize (){
+	public virtual Vector2 GetOriginalWindowSize (){
 		return new Vector2 (originalWindowWidth, originalWindowHeight);
 	}
 
@@ -131,7 +131,7 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="IEnumerator"/>
 	/// </returns>
-	public override IEnumerator SetResolution (){
+	public virtual IEnumerator SetResolution (){
 		float lastWidth = Screen.width;
 		float lastHeight = Screen.height;
 		float origLandscapeWidth = originalWindowWidth;
@@ -198,7 +198,7 @@ public override void  Awake (){
 	/// <summary>
 	/// Update the virtual screen bounding rectangle, based on screen dimensions and UI elements size
 	/// </summary>
-	public override void  UpdateVirtualScreenRect (){
+	public virtual void  UpdateVirtualScreenRect (){
 		isRTL = k.data.IsRightToLeft();
 		currentPage = k.pageManager.GetCurrentPage();
 		currentPageWidth = (currentPage != null && currentPage.enabled)?currentPage.GetVisibleWidth():0;
@@ -256,7 +256,7 @@ public override void  Awake (){
 	/// <param name="height">
 	/// A <see cref="System.Int32"/>
 	/// </param>
-	public override void  TakeScreenshot (int width, int height){
+	public virtual void  TakeScreenshot (int width, int height){
 		ClearScreenshotTexture();
 		StartCoroutine_Auto(CreateScreenshotTexture(width, height));
 		// The texture is produced by a coroutine that yields before creating it, so the event is
@@ -268,7 +268,7 @@ public override void  Awake (){
 	/// Same as TakeScreenshot(int width, int height), but with default 0, 0
 	/// so that takes a screenshot with normal screen size (no scaling)
 	/// </summary>
-	public override void  TakeScreenshot (){
+	public virtual void  TakeScreenshot (){
 		TakeScreenshot(0, 0);
 	}
 
@@ -284,7 +284,7 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="IEnumerator"/>
 	/// </returns>
-	public override IEnumerator  CreateScreenshotTexture (int width, int height){
+	public virtual IEnumerator  CreateScreenshotTexture (int width, int height){
 		// ReadPixels must run after rendering finishes, hence the wait for end of frame.
 		yield return new WaitForEndOfFrame();
 		// Mipmaps are created so ScaleTexture can read the lower mip levels of a screenshot.
@@ -314,14 +314,14 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="Texture2D"/>
 	/// </returns>
-	public override Texture2D  GetScreenshotTexture (){
+	public virtual Texture2D  GetScreenshotTexture (){
 		return screenshotTexture;
 	}
 
 	/// <summary>
 	/// Clears the screenshot texture.
 	/// </summary>
-	public override void  ClearScreenshotTexture (){
+	public virtual void  ClearScreenshotTexture (){
 		screenshotTexture = null;
 	}
 
@@ -331,7 +331,7 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="IEnumerator"/>
 	/// </returns>
-	public override IEnumerator  LockScreenOrientation (){
+	public virtual IEnumerator  LockScreenOrientation (){
 		Debug.Log("ScreenOrientation Locked");
 		yield return new WaitForEndOfFrame();
 		screenOrientationLocked = true;
@@ -350,7 +350,7 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="IEnumerator"/>
 	/// </returns>
-	public override IEnumerator  UnlockScreenOrientation (){
+	public virtual IEnumerator  UnlockScreenOrientation (){
 		Debug.Log("ScreenOrientation unLocked");
 		yield return new WaitForEndOfFrame();
 		screenOrientationLocked = false;
@@ -365,7 +365,7 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="IEnumerator"/>
 	/// </returns>
-	public override IEnumerator  UnlockScreenOrientationForPhone (){
+	public virtual IEnumerator  UnlockScreenOrientationForPhone (){
 		Debug.Log("ScreenOrientation unLocked");
 		yield return new WaitForEndOfFrame();
 		screenOrientationLocked = false;
@@ -380,7 +380,7 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="bool"/>
 	/// </returns>
-	public override bool  IsDeviceTablet (){
+	public virtual bool  IsDeviceTablet (){
 		// Depends on the size computed in Awake; it returns zero-based results if queried before
 		// Awake.
 		return (GetScreenPhysicalSize() >= kConstants.TABLET_MINIMUM_PHYSICAL_SCREEN_SIZE);
@@ -392,14 +392,14 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="System.Single"/>
 	/// </returns>
-	public override float  GetScreenPhysicalSize (){
+	public virtual float  GetScreenPhysicalSize (){
 		return physicalSize;
 	}
 
 	/// <summary>
 	/// Try to compute the physical size of the screen
 	/// </summary>
-	public override void  CheckScreenPhysicalSize (){
+	public virtual void  CheckScreenPhysicalSize (){
 		// Diagonal in pixels, taken from the current resolution at call time. Calling this after
 		// SetResolution would change the result.
 		var diag = Mathf.Sqrt(Screen.width * Screen.width + Screen.height * Screen.height);
@@ -429,7 +429,7 @@ public override void  Awake (){
 	/// <param name="_state">
 	/// A <see cref="System.Boolean"/>
 	/// </param>
-	public override void  SwitchToFullScreen (bool _state){
+	public virtual void  SwitchToFullScreen (bool _state){
 	}
 
 	/// <summary>
@@ -447,11 +447,11 @@ public override void  Awake (){
 	/// <returns>
 	/// A <see cref="Texture2D"/>
 	/// </returns>
-	public override Texture2D  ScaleTexture (Texture2D source, int targetWidth, int targetHeight){
+	public virtual Texture2D  ScaleTexture (Texture2D source, int targetWidth, int targetHeight){
 		return ScaleTexture(source, targetWidth, targetHeight, true);
 	}
 
-	public override void  UpdateAsyncThumbnailScale (){
+	public virtual void  UpdateAsyncThumbnailScale (){
 		return ;
 	}
 
@@ -467,7 +467,7 @@ public override void  Awake (){
 	/// <param name="targetHeight">
 	/// A <see cref="System.Int32"/>
 	/// </param>
-	public override void  AsyncScaleThumbnail (ControlButtonStruct controlButtonStruct, int targetWidth, int targetHeight){
+	public virtual void  AsyncScaleThumbnail (ControlButtonStruct controlButtonStruct, int targetWidth, int targetHeight){
 		// Appends by creating a new array, so each call costs a copy of the whole queue.
 		asyncThumbnailScaleData = (AsyncThumbnailScaleData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(AsyncThumbnailScaleData), asyncThumbnailScaleData, new AsyncThumbnailScaleData[]{new AsyncThumbnailScaleData(controlButtonStruct, targetWidth, targetHeight)});
 	}
@@ -478,7 +478,7 @@ public override void  Awake (){
 	/// <returns>
 	/// The texture.
 	/// </returns>
-	public override Texture2D ScaleTexture (Texture2D source, int targetWidth, int targetHeight, bool isScreenshot){
+	public virtual Texture2D ScaleTexture (Texture2D source, int targetWidth, int targetHeight, bool isScreenshot){
 		Texture2D result; 
 		// Returns the same instance, not a copy, when the size already matches. Callers must not
 		// destroy the source separately in that case.

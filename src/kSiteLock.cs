@@ -68,7 +68,7 @@ public class kSiteLock : kAsset
 	}
 	
 	// Coroutines
-	public override IEnumerator URLCheck() {
+	public virtual IEnumerator URLCheck() {
 		string[] urlparts = Application.absoluteURL.Split("/"[0]);
 		
 		Regex regex = new Regex(this.regular_expression);
@@ -88,7 +88,7 @@ public class kSiteLock : kAsset
 	/// on an exact IP match or when any dot-separated label equals an approved domain, and no later
 	/// segment is examined.
 	/// </summary>
-	public override void URLCheck(string _url) {
+	public virtual void URLCheck(string _url) {
 		int i;
 		int j;
 		int m;
@@ -123,7 +123,7 @@ public class kSiteLock : kAsset
 	/// Runs the same pattern in the page's JavaScript against document.domain and redirects the
 	/// page to the report URL when it fails.
 	/// </summary>
-	public override void SiteCheck() {
+	public virtual void SiteCheck() {
 		Application.ExternalEval
 		(
 			"if(!(new RegExp('" +
@@ -138,7 +138,7 @@ public class kSiteLock : kAsset
 	/// <summary>
 	/// UTF-8 bytes of the page URL as standard Base64.
 	/// </summary>
-	public override string Base64EncodeURL() {     
+	public virtual string Base64EncodeURL() {     
         Byte[] bytes = Encoding.UTF8.GetBytes(Application.absoluteURL);
         return Convert.ToBase64String(bytes);
 	}

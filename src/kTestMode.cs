@@ -84,7 +84,7 @@ public class kTestMode : kModifiedInput
 		}
 	}
 
-	public override IEnumerator VideoMode()
+	public virtual IEnumerator VideoMode()
 	{
 		// Video mode permanently silences the overlay; nothing here turns silentMode back off.
 		silentMode = true;
@@ -109,21 +109,21 @@ public class kTestMode : kModifiedInput
 		}
 	}
 
-	public override bool UseHijackedMaterial()
+	public virtual bool UseHijackedMaterial()
 	{
 		return useHijackedMaterial;
 	}
 		
-	public override void SetBrowser(string _browser)
+	public virtual void SetBrowser(string _browser)
 	{
 		browser = _browser;
 	}
 
-	public override void SetDebugString(string s)
+	public virtual void SetDebugString(string s)
 	{
 		debugString = s;
 	}
-	public override void AddVersionNote(object _owner, string _name, string _version)
+	public virtual void AddVersionNote(object _owner, string _name, string _version)
 	{
 		// Notes are keyed by owner: a repeat call from the same owner overwrites name and version
 		// instead of adding a row.

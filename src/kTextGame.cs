@@ -41,7 +41,7 @@ public class kTextGame : kAsset
 	}
 	
 	// Functions
-	public override void Play()
+	public virtual void Play()
 	{
 		kTextGame self = this;
 		// Cleared first so a run that aborts on no items leaves no stale arrays behind.
@@ -75,7 +75,7 @@ public class kTextGame : kAsset
 		self.isPlaying = true;
 	}
 
-	public override bool CanPlay()
+	public virtual bool CanPlay()
 	{
 		kTextGame self = (kTextGame)this;
 		TextGameItem[] items = self.CollectAvailableItems();
@@ -86,7 +86,7 @@ public class kTextGame : kAsset
 	/// Reuses the items collected by Play without recollecting; labels hidden by HideNongameItems
 	/// are made visible again.
 	/// </summary>
-	public override void PlayNext()
+	public virtual void PlayNext()
 	{
 		kTextGame self = (kTextGame)this;
 		
@@ -112,7 +112,7 @@ public class kTextGame : kAsset
 	/// Restores visibility and label text before ResetData empties availableItems, which both steps
 	/// iterate.
 	/// </summary>
-	public override void Stop(bool hideImmediate)
+	public virtual void Stop(bool hideImmediate)
 	{
 		kTextGame self = (kTextGame)this;
 		
@@ -130,7 +130,7 @@ public class kTextGame : kAsset
 		self.isPlaying = false;
 	}
 	
-	public override void Stop()
+	public virtual void Stop()
 	{
 		Stop(false);
 	}
@@ -138,7 +138,7 @@ public class kTextGame : kAsset
 	/// <summary>
 	/// Has an effect only during a round.
 	/// </summary>
-	public override void SetNongameItemsVisible(bool _state)
+	public virtual void SetNongameItemsVisible(bool _state)
 	{
 		kTextGame self = (kTextGame)this;
 		
@@ -149,22 +149,22 @@ public class kTextGame : kAsset
 		}
 	}
 	
-	public override void SetSelectedItem(TextGameItem item)
+	public virtual void SetSelectedItem(TextGameItem item)
 	{
 		selectedItem = item;
 	}
 	
-	public override TextGameItem GetSelectedItem()
+	public virtual TextGameItem GetSelectedItem()
 	{
 		return selectedItem;
 	}
 
-	public override bool HasSelectedItem()
+	public virtual bool HasSelectedItem()
 	{
 		return (selectedItem != null);
 	}
 	
-	public override void DoCorrect()
+	public virtual void DoCorrect()
 	{
 		kTextGame self = (kTextGame)this;
 		
@@ -191,7 +191,7 @@ public class kTextGame : kAsset
 		}
 	}
 	
-	public override void DoWrong()
+	public virtual void DoWrong()
 	{
 		kTextGame self = (kTextGame)this;
 		self.scoreWrong++;
@@ -262,7 +262,7 @@ public class kTextGame : kAsset
 		return _items;
 	}
 
-	public override TextGameItem[] GetAvailableItems()
+	public virtual TextGameItem[] GetAvailableItems()
 	{
 		return availableItems;
 	}
@@ -530,7 +530,7 @@ public class kTextGame : kAsset
 	/// Answer check when a button is chosen while a label is already selected. A label already done
 	/// cannot be scored again.
 	/// </summary>
-	public override bool DoCheckButtonWithItem()
+	public virtual bool DoCheckButtonWithItem()
 	{
 		bool retquality = false;
 		
@@ -604,7 +604,7 @@ public class kTextGame : kAsset
 	/// <summary>
 	/// Same check as DoCheckButtonWithItem, started from a label click.
 	/// </summary>
-	public override bool DoCheckItemWithButton()
+	public virtual bool DoCheckItemWithButton()
 	{
 		bool retquality = false;
 		

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// How a camera transition fades.
+/// </summary>
+[Serializable]
+public enum FadingMethod
+{
+	None,
+	CameraView,
+}

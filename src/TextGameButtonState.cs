@@ -1,0 +1,12 @@
+using System;
+
+/// <summary>
+/// A text game button's state.
+/// </summary>
+[Serializable]
+public enum TextGameButtonState
+{
+	Normal,
+	Selected,
+	Wrong,
+}

@@ -1,0 +1,13 @@
+using System;
+
+/// <summary>
+/// The camera change a transition ends with.
+/// </summary>
+[Serializable]
+public enum TransitionType
+{
+	Switch,
+	Match,
+	FadingSwitch,
+	FadingMatch,
+}
