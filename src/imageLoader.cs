@@ -91,10 +91,10 @@ public class ImageLoader : MonoBehaviour
 			data[index].loadingState = ImageLoadingState.Done;
 			data[index].AddImage(imagePath, image);
 		} else {
-			// On failure the entry takes the image of the first default-language entry found,
-			// which may belong to a different path or still be null.
+			// On failure the entry takes the image of the same path's default-language entry,
+			// which may still be null.
 			for( i = 0; i < data.Length; ++i ) {
-				if ( data[i].language == defaultLanguage ) {
+				if ( data[i].path == imagePath && data[i].language == defaultLanguage ) {
 					data[index].image = data[i].image;
 					break;
 				}

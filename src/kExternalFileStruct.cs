@@ -80,9 +80,9 @@ public virtual void GetAudioClip(ExternalAudioType audioType) {
 				int channels = vorbis.Channels;
 				int sampleRate = vorbis.SampleRate;
 				int length = (int)vorbis.TotalSamples;
-				// The length is divided by channels to give frames per channel, e.g. 88200
-				// interleaved samples in stereo give 44100 frames.
-				audioClip = AudioClip.Create("ogg", length / channels, channels, sampleRate, false, true, OnAudioRead, OnAudioSetPosition);
+				// TotalSamples already counts frames per channel, e.g. 44100 for one second of stereo
+				// at 44.1 kHz, so it is the clip's length as it is.
+				audioClip = AudioClip.Create("ogg", length, channels, sampleRate, false, true, OnAudioRead, OnAudioSetPosition);
 				
 			}
 			else
