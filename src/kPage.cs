@@ -76,6 +76,7 @@ public class kPage : kAsset
 	{
 		if (!initialized)
 			return;
+		GUI.skin = k.skinManager.GetCurrentGUISkin();
 		bool isRTL = k.data.IsRightToLeft();
 		float top = k.toolBar.GetVisibleHeight();
 		Rect pageRect = new Rect(isRTL ? 0f : Screen.width - GetVisibleWidth(), top, GetVisibleWidth(), Screen.height - top - k.controlBar.GetVisibleHeight());

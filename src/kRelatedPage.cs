@@ -391,9 +391,8 @@ public class kRelatedPage : kPage
 				// loaded / completed
 				completed = true;
 
-				// The event is raised only when the list ended up empty.
-				if (!HasRelated())
-					k.events.DoRelatedUpdated(HasRelated());
+				// The event is raised with whether the list has entries.
+				k.events.DoRelatedUpdated(HasRelated());
 
 				wwwRelatedData = null;
 			}
@@ -564,6 +563,15 @@ public class kRelatedPage : kPage
 	public override void OnSkinChanged()
 	{
 		ResetRects();
+	}
+
+	/// <summary>
+	/// Opens the executed related item, at its target object when one is given.
+	/// </summary>
+	public virtual void OnExecuteRelated(object[] @params)
+	{
+		RelatedStruct relatedData = (RelatedStruct)@params[0];
+		Application.OpenURL(@params.Length > 1 ? relatedData.url + "#" + @params[1] : relatedData.url);
 	}
 
 	public override void OnExternalLoaded(object[] @params)

@@ -430,6 +430,8 @@ public override void  Awake (){
 	/// A <see cref="System.Boolean"/>
 	/// </param>
 	public virtual void  SwitchToFullScreen (bool _state){
+		kGlobals.fullScreen = _state;
+		Screen.fullScreen = _state;
 	}
 
 	/// <summary>

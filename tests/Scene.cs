@@ -14,6 +14,11 @@ using Xunit;
 
 static class Scene
 {
+	/// What the program logged since the scene was built.
+	public static readonly List<string> logs = new List<string>();
+	static Scene() { Application.logMessageReceived += (condition, trace, type) => { lock (logs) logs.Add(condition); }; }
+	public static bool Logged(string text) { lock (logs) return logs.Exists(l => l.Contains(text)); }
+
 	public static string NewFolder()
 	{
 		string folder = Path.Combine(Path.GetTempPath(), "scene-test-" + Guid.NewGuid().ToString("N"));
@@ -43,6 +48,7 @@ static class Scene
 	public static void Build(string dataFolder)
 	{
 		Host.Reset();
+		lock (logs) logs.Clear();
 		Host.deltaTime = 1f / 32f;
 		kGlobals.sceneStarted = kGlobals.sceneStartedWithErrors = kGlobals.fullScreen = kGlobals.telrilia = false;
 		kGlobals.languageId = "en";
@@ -112,10 +118,18 @@ sealed class TestServer : IDisposable
 		{
 			HttpListenerContext context;
 			try { context = listener.GetContext(); } catch (Exception) { return; }
+			ThreadPool.QueueUserWorkItem(_ => Answer(context));
+		}
+	}
+
+	void Answer(HttpListenerContext context)
+	{
+		{
 			string path = context.Request.Url.AbsolutePath;
 			lock (requests) requests.Add(context.Request.Url.PathAndQuery);
 			(int status, byte[] body) reply = routes.ContainsKey(path) ? routes[path](context.Request) : (404, Encoding.UTF8.GetBytes("not found"));
 			context.Response.StatusCode = reply.status;
+			context.Response.KeepAlive = false;
 			try { context.Response.OutputStream.Write(reply.body, 0, reply.body.Length); context.Response.Close(); } catch (Exception) { }
 		}
 	}
