@@ -258,10 +258,9 @@ public override void  Awake (){
 	/// </param>
 	public virtual void  TakeScreenshot (int width, int height){
 		ClearScreenshotTexture();
-		StartCoroutine_Auto(CreateScreenshotTexture(width, height));
 		// The texture is produced by a coroutine that yields before creating it, so the event is
-		// sent before this call's texture exists.
-		k.events.DoScreenshot(screenshotTexture);
+		// sent there, once the texture exists.
+		StartCoroutine_Auto(CreateScreenshotTexture(width, height));
 	}
 
 	/// <summary>
@@ -306,6 +305,7 @@ public override void  Awake (){
 		screenshotTexture.Apply(true);
 		// Zero or negative sizes keep the full screen resolution.
 		if (width > 0 && height > 0) screenshotTexture = ScaleTexture(screenshotTexture, width, height);
+		k.events.DoScreenshot(screenshotTexture);
 	}
 
 	/// <summary>
@@ -454,7 +454,11 @@ public override void  Awake (){
 	}
 
 	public virtual void  UpdateAsyncThumbnailScale (){
-		return ;
+		// One queued thumbnail is scaled a frame and put back on its button.
+		if (asyncThumbnailScaleData.Length == 0) return;
+		AsyncThumbnailScaleData data = asyncThumbnailScaleData[0];
+		asyncThumbnailScaleData = kUtils.RemoveItemFromArrayAtIndex(asyncThumbnailScaleData, 0);
+		data.controlButton.thumbnail = ScaleTexture(data.controlButton.thumbnail, data.targetWidth, data.targetHeight, false);
 	}
 
 	/// <summary>

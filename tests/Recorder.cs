@@ -21,6 +21,7 @@ public class Recorder : MonoBehaviour
 	public void OnCameraChanged(object[] args) { Keep("OnCameraChanged", args); }
 	public void OnHasAccessToScene(object[] args) { Keep("OnHasAccessToScene", args); }
 	public void OnExecuteMenu3D(object[] args) { Keep("OnExecuteMenu3D", args); }
+	public void OnControlButtonClick(object[] args) { Keep("OnControlButtonClick", args); }
 	public void LoadBundle(object[] args) { Keep("LoadBundle", args); }
 	public void ClearCache(object[] args) { Keep("ClearCache", args); }
 	public void SetupLogo(string[] args) { Keep("SetupLogo", args); }

@@ -45,9 +45,11 @@ static class Scene
 	}
 
 	/// A fresh engine and program state, then the camera and the Service object as the host builds them.
-	public static void Build(string dataFolder)
+	/// host: what the host puts in the scene (or registers) before the Service object.
+	public static void Build(string dataFolder, int width = 1024, int height = 768, Action host = null)
 	{
 		Host.Reset();
+		Screen.SetSize(width, height);
 		lock (logs) logs.Clear();
 		Host.deltaTime = 1f / 32f;
 		kGlobals.sceneStarted = kGlobals.sceneStartedWithErrors = kGlobals.fullScreen = kGlobals.telrilia = false;
@@ -56,14 +58,15 @@ static class Scene
 		kData.dbinit = kData.service = null;
 		kData.language = new LanguageData();
 		Application.persistentDataPath = NewFolder();
+		if (host != null) host();
 		new GameObject("Main Camera").AddComponent(typeof(kCameraFixed));
 		new GameObject("Service").AddComponent(typeof(kService));
 		k.dataSource.baseUrl = new Uri(dataFolder + "/").AbsoluteUri;
 	}
 
-	public static void Start(string dataFolder)
+	public static void Start(string dataFolder, int width = 1024, int height = 768, Action host = null)
 	{
-		Build(dataFolder);
+		Build(dataFolder, width, height, host);
 		Assert.True(Host.RunUntil(() => kGlobals.sceneStarted || kGlobals.sceneStartedWithErrors, 1000), "the scene did not start");
 	}
 
