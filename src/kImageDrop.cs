@@ -372,9 +372,8 @@ public class kImageDrop : kAsset
 				}
 			}
 			
-			// Drops hint-less labels whose text equals a kept hinted name. The loop stops at a >
-			// 0, so index 0 is never checked.
-			for (a = removenames.Length - 1; a > 0; a--)
+			// Drops hint-less labels whose text equals a kept hinted name, down to index 0.
+			for (a = removenames.Length - 1; a >= 0; a--)
 			{
 				for (j = names.Length - 1; j >= 0; j--)
 				{

@@ -21,6 +21,7 @@ public class Recorder : MonoBehaviour
 	public void OnCameraChanged(object[] args) { Keep("OnCameraChanged", args); }
 	public void OnHasAccessToScene(object[] args) { Keep("OnHasAccessToScene", args); }
 	public void OnExecuteMenu3D(object[] args) { Keep("OnExecuteMenu3D", args); }
+	public void OnText2DClick(object[] args) { Keep("OnText2DClick", args); }
 	public void OnControlButtonClick(object[] args) { Keep("OnControlButtonClick", args); }
 	public void LoadBundle(object[] args) { Keep("LoadBundle", args); }
 	public void ClearCache(object[] args) { Keep("ClearCache", args); }
