@@ -21,7 +21,7 @@ public class SetColorFromTransform : MonoBehaviour
 
 	public void Start()
 	{
-		thisColor = renderer.material.color;
+		thisColor = renderer.materials[matID].color;
 	}
 
 	/// <summary>
@@ -45,8 +45,7 @@ public class SetColorFromTransform : MonoBehaviour
 			num4 = alphaObject.localPosition.z;
 		}
 		Color color = new Color(num, num2, num3, num4);
-		// Multiplies the colour cached in Start from material 0, even when matID points at another
-		// slot.
+		// Multiplies the colour cached in Start from material matID.
 		renderer.materials[matID].color = thisColor * color * multiplier;
 	}
 }
