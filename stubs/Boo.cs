@@ -63,6 +63,5 @@ namespace UnityScript.Lang
 	public static class Extensions
 	{
 		public static int get_length(Array array) { return array.Length; }
-		public static int get_length(string s) { return s.Length; }
 	}
 }

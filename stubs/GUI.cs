@@ -37,17 +37,10 @@ namespace UnityEngine
 	{
 		public string text = string.Empty;
 		public Texture image;
-		public string tooltip = string.Empty;
 		public GUIContent() { }
 		public GUIContent(string text) { this.text = text ?? string.Empty; }
 		public GUIContent(Texture image) { this.image = image; }
 		public GUIContent(string text, Texture image) { this.text = text ?? string.Empty; this.image = image; }
-	}
-
-	public class GUIStyleState
-	{
-		public Color textColor = Color.black;
-		public Texture2D background;
 	}
 
 	public class GUIStyle
@@ -55,23 +48,11 @@ namespace UnityEngine
 		public string name = string.Empty;
 		public RectOffset margin = new RectOffset();
 		public RectOffset padding = new RectOffset();
-		public RectOffset border = new RectOffset();
 		public float fixedWidth, fixedHeight;
-		public bool wordWrap, richText = true, stretchWidth = true;
-		public Font font;
-		public int fontSize;
-		public TextAnchor alignment;
-		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name; margin = new RectOffset(other.margin.left, other.margin.right, other.margin.top, other.margin.bottom);
-			padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
-			fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight; wordWrap = other.wordWrap; font = other.font; fontSize = other.fontSize; alignment = other.alignment;
-		}
+		public bool wordWrap;
 		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
 		public static implicit operator GUIStyle(string name) { return GUI.skin.GetStyle(name); }
-		public float lineHeight { get { return fontSize > 0 ? fontSize + 4 : 20f; } }
+		const float lineHeight = 20f;
 		/// About seven pixels a character and one line height a line, plus padding.
 		public Vector2 CalcSize(GUIContent content)
 		{
@@ -96,13 +77,10 @@ namespace UnityEngine
 		public GUIStyle label = new GUIStyle { name = "label" };
 		public GUIStyle box = new GUIStyle { name = "box" };
 		public GUIStyle button = new GUIStyle { name = "button" };
-		public GUIStyle toggle = new GUIStyle { name = "toggle" };
-		public GUIStyle textField = new GUIStyle { name = "textfield" };
-		public GUIStyle window = new GUIStyle { name = "window" };
 		public GUIStyle[] customStyles = new GUIStyle[0];
 		public GUIStyle FindStyle(string styleName)
 		{
-			foreach (GUIStyle s in new[] { label, box, button, toggle, textField, window }.Concat(customStyles))
+			foreach (GUIStyle s in new[] { label, box, button }.Concat(customStyles))
 				if (string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 			return null;
 		}
@@ -124,9 +102,8 @@ namespace UnityEngine
 	{
 		public static List<GUIDraw> draws = new List<GUIDraw>();
 		public static GUISkin skin = new GUISkin();
-		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
-		public static bool enabled = true, changed;
-		public static int depth;
+		public static Color color = Color.white;
+		public static bool enabled = true;
 		internal static Stack<Vector2> offsets = new Stack<Vector2>();
 		internal static Vector2 offset { get { return offsets.Count > 0 ? offsets.Peek() : Vector2.zero; } }
 
@@ -149,28 +126,20 @@ namespace UnityEngine
 
 		public static void Label(Rect rect, string text) { Record("Label", rect, text, null); }
 		public static void Label(Rect rect, string text, GUIStyle style) { Record("Label", rect, text, null); }
-		public static void Label(Rect rect, GUIContent content) { Record("Label", rect, content.text, content.image); }
-		public static void Label(Rect rect, GUIContent content, GUIStyle style) { Record("Label", rect, content.text, content.image); }
-		public static void Label(Rect rect, Texture image) { Record("Label", rect, string.Empty, image); }
 		public static void Box(Rect rect, string text) { Record("Box", rect, text, null); }
 		public static void Box(Rect rect, string text, GUIStyle style) { Record("Box", rect, text, null); }
-		public static void Box(Rect rect, Texture image) { Record("Box", rect, string.Empty, image); }
 		public static void DrawTexture(Rect rect, Texture image) { Record("Texture", rect, string.Empty, image); }
 		public static bool Button(Rect rect, string text) { Record("Button", rect, text, null); return Clicked(rect); }
 		public static bool Button(Rect rect, string text, GUIStyle style) { return Button(rect, text); }
-		public static bool Button(Rect rect, GUIContent content, GUIStyle style) { Record("Button", rect, content.text, content.image); return Clicked(rect); }
-		public static bool Button(Rect rect, Texture image) { Record("Button", rect, string.Empty, image); return Clicked(rect); }
 		public static bool Toggle(Rect rect, bool value, string text)
 		{
 			Record("Toggle", rect, (value ? "[x] " : "[ ] ") + text, null);
-			if (Clicked(rect)) { changed = true; return !value; }
-			return value;
+			return Clicked(rect) ? !value : value;
 		}
 		public static bool Toggle(Rect rect, bool value, string text, GUIStyle style) { return Toggle(rect, value, text); }
 		public static string TextField(Rect rect, string text) { Record("TextField", rect, text, null); return text; }
 		public static string TextField(Rect rect, string text, GUIStyle style) { return TextField(rect, text); }
 
-		public static void BeginGroup(Rect rect) { BeginGroup(rect, string.Empty, GUIStyle.none); }
 		public static void BeginGroup(Rect rect, string text, GUIStyle style)
 		{
 			if (text.Length > 0 || style.name != "none") Record("Box", rect, text, null);
@@ -227,7 +196,6 @@ namespace UnityEngine
 			return Place(g.size.x + p.horizontal, g.size.y + p.vertical, g.style);
 		}
 		public static Rect GetLastRect() { return last; }
-		public static Rect GetRect(float width, float height) { return Place(width, height, null); }
 	}
 
 	public static class GUILayout
@@ -237,20 +205,11 @@ namespace UnityEngine
 			Vector2 size = style.CalcSize(new GUIContent(text));
 			GUI.Record(kind, GUILayoutUtility.Place(size.x, size.y, style), text, null);
 		}
-		public static void Label(string text) { Label(text, GUI.skin.label); }
 		public static void Label(string text, GUIStyle style) { Draw("Label", text, style); }
 		public static void Box(string text, GUIStyle style) { Draw("Box", text, style); }
-		public static bool Button(string text, GUIStyle style)
-		{
-			Vector2 size = style.CalcSize(new GUIContent(text));
-			return GUI.Button(GUILayoutUtility.Place(size.x, size.y, style), text);
-		}
 		public static void FlexibleSpace() { GUILayoutUtility.Place(0, 0, null); }
-		public static void Space(float pixels) { GUILayoutUtility.Place(pixels, pixels, null); }
-		public static void BeginHorizontal() { BeginHorizontal(string.Empty, GUIStyle.none); }
 		public static void BeginHorizontal(string text, GUIStyle style) { GUILayoutUtility.BeginGroup(true, style); }
 		public static void EndHorizontal() { GUILayoutUtility.EndGroup(); }
-		public static void BeginVertical() { BeginVertical(string.Empty, GUIStyle.none); }
 		public static void BeginVertical(string text, GUIStyle style) { GUILayoutUtility.BeginGroup(false, style); }
 		public static void EndVertical() { GUILayoutUtility.EndGroup(); }
 	}

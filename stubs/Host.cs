@@ -165,10 +165,6 @@ namespace UnityEngine
 			Step(co);
 			return co;
 		}
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner).ToArray()) { co.done = true; coroutines.Remove(co); }
-		}
 
 		static void Step(Coroutine co)
 		{

@@ -21,11 +21,9 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 		public static bool isPlaying = true;
 		public static bool isWebPlayer;
-		public static bool isEditor;
 		public static string absoluteURL = string.Empty;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static string persistentDataPath = DefaultDataPath();
-		public static string dataPath = AppContext.BaseDirectory;
 		public static string unityVersion = "4.7.2f1";
 		public static int targetFrameRate = -1;
 		public static bool quitRequested;
@@ -65,7 +63,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Application.Log(message == null ? "Null" : message.ToString(), LogType.Error); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Application.Log(exception.ToString(), LogType.Exception); }
 	}
 
 	public static class Time
@@ -75,7 +72,6 @@ namespace UnityEngine
 		public static float deltaTime;
 		public static float timeScale = 1f;
 		public static int frameCount;
-		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 		internal static void Reset() { time = 0; deltaTime = 0; timeScale = 1f; frameCount = 0; }
 		internal static void Advance(float dt)
@@ -120,23 +116,18 @@ namespace UnityEngine
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
-	public enum KeyCode { None = 0, Space = 32, C = 99, Escape = 27 }
 
 	public static class Input
 	{
-		/// Touches and keys the host sets for the coming frames.
+		/// Touches the host sets for the coming frames.
 		public static List<Touch> touches = new List<Touch>();
-		public static HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		public static Vector3 mousePosition;
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
-		public static bool GetMouseButton(int button) { return false; }
 	}
 
 	/// Kept in a file under persistentDataPath, so a value outlives a run.
@@ -164,11 +155,8 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string s; int i; return Load().TryGetValue(key, out s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : defaultValue; }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key) { string s; float f; return Load().TryGetValue(key, out s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f; }
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 		public static string GetString(string key) { string s; return Load().TryGetValue(key, out s) ? s : string.Empty; }
-		public static void DeleteKey(string key) { Dictionary<string, string> v = Load(); v.Remove(key); Store(v); }
 		public static void DeleteAll() { Store(new Dictionary<string, string>()); }
 		public static void Save() { Store(Load()); }
 	}

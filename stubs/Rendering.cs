@@ -12,8 +12,6 @@ namespace UnityEngine
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Camera : Behaviour
 	{
@@ -24,21 +22,15 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public float depth;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public RenderTexture targetTexture;
-		public Rect rect = new Rect(0, 0, 1, 1);
 		float fixedAspect;
 
-		public static Camera main { get { return Object.live.OfType<Camera>().FirstOrDefault(c => c.IsLiveInScene() && c.enabled && c.tag == "MainCamera"); } }
 		public float aspect
 		{
 			get { return fixedAspect > 0 ? fixedAspect : targetTexture ? (float)targetTexture.width / targetTexture.height : (float)Screen.width / Screen.height; }
 			set { fixedAspect = value; }
 		}
 		public void ResetAspect() { fixedAspect = 0; }
-		public int pixelWidth { get { return targetTexture ? targetTexture.width : Screen.width; } }
-		public int pixelHeight { get { return targetTexture ? targetTexture.height : Screen.height; } }
 
 		/// Camera space looks down -z, as the engine's does.
 		public Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; } }
@@ -51,11 +43,6 @@ namespace UnityEngine
 			if (orthographic) return new Vector3(0.5f + 0.5f * c.x / (orthographicSize * aspect), 0.5f + 0.5f * c.y / orthographicSize, depthZ);
 			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(0.5f + 0.5f * c.x / (depthZ * h * aspect), 0.5f + 0.5f * c.y / (depthZ * h), depthZ);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 v = WorldToViewportPoint(p);
-			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
 		}
 
 		/// Fills the target (the screen when none) with the background colour, unless it only clears depth.
@@ -73,7 +60,6 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 		Material[] instances;
 		public Material[] sharedMaterials { get { return shared; } set { shared = value; instances = null; } }
-		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { sharedMaterials = new[] { value }; } }
 		/// Per-renderer copies, made once.
 		public Material[] materials
 		{
@@ -87,9 +73,8 @@ namespace UnityEngine
 	{
 		public Shader shader;
 		public Color color = Color.white;
-		public Texture mainTexture;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
+		public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
 	}
 
 	public class Shader : Object
@@ -100,21 +85,17 @@ namespace UnityEngine
 		public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
 		public static void SetGlobalVector(string name, Vector4 value) { globals[name] = value; }
 		public static void SetGlobalMatrix(string name, Matrix4x4 value) { globals[name] = value; }
-		public static void SetGlobalTexture(string name, Texture value) { globals[name] = value; }
 		static T Get<T>(string name) { object v; return globals.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
 		public static Color GetGlobalColor(string name) { return Get<Color>(name); }
 		public static float GetGlobalFloat(string name) { return Get<float>(name); }
 		public static Vector4 GetGlobalVector(string name) { return Get<Vector4>(name); }
 		public static Matrix4x4 GetGlobalMatrix(string name) { return Get<Matrix4x4>(name); }
-		public static Texture GetGlobalTexture(string name) { return Get<Texture>(name); }
 	}
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
 	}
 
 	/// A pixel store, bottom row first as the engine keeps it; one array per mip level.
@@ -182,7 +163,6 @@ namespace UnityEngine
 			}
 		}
 		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { Allocate(width, height, format, hasMipMap); return true; }
-		public bool Resize(int width, int height) { return Resize(width, height, format, mipmap); }
 
 		/// Bilinear sample at normalised coordinates, wrapping as the default repeat mode does.
 		public Color GetPixelBilinear(float u, float v)
@@ -195,7 +175,6 @@ namespace UnityEngine
 		}
 		Color Wrapped(int x, int y)
 		{
-			if (wrapMode == TextureWrapMode.Clamp) return GetPixel(x, y);
 			return mips[0][((y % h) + h) % h * w + ((x % w) + w) % w];
 		}
 
@@ -263,8 +242,6 @@ namespace UnityEngine
 			base.width = width; base.height = height; this.depth = depth; this.format = format;
 		}
 		internal Color[] Pixels { get { if (pixels == null || pixels.Length != width * height) pixels = new Color[width * height]; return pixels; } }
-		public bool Create() { return Pixels != null; }
-		public bool IsCreated() { return pixels != null; }
 		public void Release() { pixels = null; }
 	}
 
@@ -278,46 +255,28 @@ namespace UnityEngine
 		public Mesh sharedMesh;
 		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
-	public class MeshRenderer : Renderer { }
 
-	public class Font : Object { public int fontSize; }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
+	public class Font : Object { }
 
 	/// Legacy screen text: transform.position holds its viewport position.
 	public class GUIText : Behaviour
 	{
 		public string text = string.Empty;
-		public Font font;
-		public int fontSize;
 		public Material material = new Material((Shader)null);
-		public Color color { get { return material.color; } set { material.color = value; } }
-		public Vector2 pixelOffset;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
+		/// About seven pixels a character, one line high, from its viewport position.
 		public Rect GetScreenRect()
 		{
 			Vector3 p = transform.position;
-			float width = text.Length * 7f, height = 20f;
-			return new Rect(p.x * Screen.width + pixelOffset.x, p.y * Screen.height + pixelOffset.y, width, height);
+			return new Rect(p.x * Screen.width, p.y * Screen.height, text.Length * 7f, 20f);
 		}
 	}
 	public class TextMesh : Component
 	{
 		public string text = string.Empty;
-		public Font font;
-		public int fontSize;
 		public float characterSize = 1f;
 		public Color color = Color.white;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
 	}
 
-	public struct Bounds
-	{
-		public Vector3 center, size;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-	}
 	public class Collider : Component { public bool enabled = true; }
 	public class BoxCollider : Collider
 	{
@@ -327,28 +286,19 @@ namespace UnityEngine
 	public class CharacterController : Collider
 	{
 		public float height = 2f;
-		public float radius = 0.5f;
 	}
 
 	/// Legacy particles, as data.
 	public struct Particle
 	{
-		public Vector3 position, velocity;
-		public float energy, startEnergy, size;
-		public Color color;
+		public float energy, startEnergy;
 	}
 	public class ParticleEmitter : Component
 	{
 		Particle[] stored = new Particle[0];
-		public bool emit = true;
-		public float minEnergy = 1f, maxEnergy = 1f;
 		public Particle[] particles { get { return (Particle[])stored.Clone(); } set { stored = (Particle[])value.Clone(); } }
 		public int particleCount { get { return stored.Length; } }
 		public void ClearParticles() { stored = new Particle[0]; }
-		public void Emit(int count)
-		{
-			stored = stored.Concat(Enumerable.Range(0, count).Select(i => { float e = Random.Range(minEnergy, maxEnergy); return new Particle { energy = e, startEnergy = e, color = Color.white }; })).ToArray();
-		}
 	}
 	public class MeshParticleEmitter : ParticleEmitter { }
 	public class ParticleRenderer : Renderer { }
@@ -357,7 +307,6 @@ namespace UnityEngine
 	{
 		/// Icons drawn when the host last asked for gizmos: position and icon name.
 		public static List<KeyValuePair<Vector3, string>> icons = new List<KeyValuePair<Vector3, string>>();
-		public static Color color = Color.white;
 		public static void DrawIcon(Vector3 center, string name) { icons.Add(new KeyValuePair<Vector3, string>(center, name)); }
 	}
 }

@@ -103,14 +103,12 @@ namespace UnityEngine
 			return cache[key];
 		}
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 		public void Dispose() { }
 	}
 
 	public class AssetBundle : Object
 	{
 		public byte[] bytes;
-		public void Unload(bool unloadAllLoadedObjects) { bytes = null; }
 	}
 
 	public class AudioClip : Object
@@ -133,12 +131,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
-		public bool mute, loop, isPlaying;
-		public float time;
-		public void Play() { isPlaying = clip; }
-		public void Pause() { isPlaying = false; }
-		public void Stop() { isPlaying = false; time = 0; }
 	}
 
 	public class AnimationClip : Object

@@ -15,7 +15,7 @@ public class SmallComponentTests
 
 	static Renderer WithMaterials(GameObject target, params Color[] colors)
 	{
-		Renderer renderer = (Renderer)target.AddComponent(typeof(MeshRenderer));
+		Renderer renderer = (Renderer)target.AddComponent(typeof(Renderer));
 		renderer.sharedMaterials = colors.Select(c => new Material((Shader)null) { color = c }).ToArray();
 		return renderer;
 	}
