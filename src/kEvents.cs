@@ -22,6 +22,7 @@ public class kEvents : kAsset
 	}
 
 	public virtual void DoCustomEvent(string eventName, object[] args) { DoEvent(eventName, args); }
+	public virtual void DoReady() { DoEvent("OnReady", new object[0]); }
 	public virtual void DoSkinChanged() { DoEvent("OnSkinChanged", new object[0]); }
 	public virtual void DoLogChanged(string condition, string stackTrace, LogType type) { DoEvent("OnLogChanged", new object[] { condition, stackTrace, type }); }
 	public virtual void DoExternalLoaded(string id, string url, FileType type, ExternalFileStruct file) { DoEvent("OnExternalLoaded", new object[] { id, url, type, file }); }

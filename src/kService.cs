@@ -99,6 +99,7 @@ public class kService : kAsset
 			kGlobals.sceneStartedWithErrors = true;
 		else
 			kGlobals.sceneStarted = true;
+		k.events.DoReady();
 	}
 
 	public virtual InitState GetInitState()

@@ -47,8 +47,10 @@ namespace UnityEngine
 		}
 		static MonoBehaviour[] Behaviours() { return Object.live.OfType<MonoBehaviour>().Where(Runs).ToArray(); }
 
+		/// Nothing runs once the program has asked to quit.
 		public static void Frame()
 		{
+			if (Application.quitRequested) return;
 			Time.Advance(deltaTime);
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }

@@ -8,6 +8,7 @@ public class Recorder : MonoBehaviour
 	public static Recorder Add() { return (Recorder)new GameObject("Recorder").AddComponent(typeof(Recorder)); }
 	void Keep(string name, object[] args) { events.Add(new KeyValuePair<string, object[]>(name, args)); }
 	public List<object[]> Of(string name) { return events.FindAll(e => e.Key == name).ConvertAll(e => e.Value); }
+	public void OnReady(object[] args) { Keep("OnReady", args); }
 	public void OnExternalLoaded(object[] args) { Keep("OnExternalLoaded", args); }
 	public void OnRelatedUpdated(object[] args) { Keep("OnRelatedUpdated", args); }
 	public void OnExecuteRelated(object[] args) { Keep("OnExecuteRelated", args); }

@@ -12,9 +12,11 @@ public class StartTests
 			"dbinit.json", "{\"id\":\"scene7\",\"title\":\"Heart\",\"language\":\"de\"}",
 			"service.json", "{\"settings\":{\"relatedImgAddress\":\"img\"}}",
 			"languages/de/service.json", "{\"rightToLeft\":true,\"greeting\":\"Hallo\"}");
-		Scene.Start(data);
+		Scene.Build(data);
+		Recorder recorder = Recorder.Add();
+		Assert.True(Scene.Until(() => kGlobals.sceneStarted));
 
-		Assert.True(kGlobals.sceneStarted);
+		Assert.Single(recorder.Of("OnReady"));
 		Assert.False(kGlobals.sceneStartedWithErrors);
 		Assert.Equal(InitState.Done, k.service.GetInitState());
 		Assert.Equal("Heart", kJson.JsonToString(kJson.JsonGetData(kData.dbinit, "title")));
