@@ -24,21 +24,23 @@ public class ImageLoaderTests
 	[Fact]
 	public void ExternalImagesLoadOneAtATimeFromTheProjectFolder()
 	{
-		string data = Scene.StandardData();
-		Directory.CreateDirectory(data + "/project/ui");
-		File.WriteAllBytes(data + "/project/ui/a.png", Png(5, Color.red));
-		File.WriteAllBytes(data + "/project/ui/b.png", Png(7, Color.green));
-		Scene.Start(data);
-		k.dataSource.projectPath = "project/";
+		using (TestServer server = new TestServer())
+		{
+			server.routes["/project/ui/a.png"] = r => { Thread.Sleep(300); return (200, Png(5, Color.red)); };
+			server.Bytes("/project/ui/b.png", Png(7, Color.green));
+			Scene.Start(Scene.StandardData());
+			k.dataSource.baseUrl = server.url;
+			k.dataSource.projectPath = "project/";
 
-		Assert.Null(k.imageLoader.GetImage("ui/a.png"));
-		Assert.Null(k.imageLoader.GetImage("ui/b.png"));
-		Scene.Frames(1);
-		Assert.Equal(ImageLoadingState.Started, k.imageLoader.data[0].loadingState);
-		Assert.Equal(ImageLoadingState.None, k.imageLoader.data[1].loadingState);
+			Assert.Null(k.imageLoader.GetImage("ui/a.png"));
+			Assert.Null(k.imageLoader.GetImage("ui/b.png"));
+			Scene.Frames(2);
+			Assert.Equal(ImageLoadingState.Started, k.imageLoader.data[0].loadingState);
+			Assert.Equal(ImageLoadingState.None, k.imageLoader.data[1].loadingState);
 
-		Assert.Equal(5, Loaded("ui/a.png", false).width);
-		Assert.Equal(7, Loaded("ui/b.png", false).width);
+			Assert.Equal(5, Loaded("ui/a.png", false).width);
+			Assert.Equal(7, Loaded("ui/b.png", false).width);
+		}
 	}
 
 	[Fact]
