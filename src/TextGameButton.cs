@@ -6,14 +6,12 @@ using System;
 [Serializable]
 public class TextGameButton
 {
-	public string text;
 	public string rawText;
 	public TextGameButtonState state;
 
 	public TextGameButton(string _rawText)
 	{
 		rawText = _rawText;
-		text = _rawText;
 		state = TextGameButtonState.Normal;
 	}
 

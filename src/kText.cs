@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -42,13 +41,13 @@ public class kText : kAsset
 	}
 
 	/// <summary>
-	/// The text as shown: "..." while hidden, reversed in right-to-left languages.
+	/// The text as shown: "..." while hidden, turned right to left in such languages.
 	/// </summary>
 	public virtual string GetText()
 	{
 		if (hiddenState == TextHiddenState.Hidden)
 			return kConstants.STRING_TRIPLE_DOTS;
-		return k.data && k.data.IsRightToLeft() ? new string(rawText.Reverse().ToArray()) : rawText;
+		return k.data && k.data.IsRightToLeft() ? kConverter.TextToRTL(rawText, int.MaxValue, GUI.skin.label) : rawText;
 	}
 
 	public virtual string GetRawText()

@@ -145,7 +145,7 @@ public class kTextGameWindow : kCustomWindow
 		foreach (TextGameButton button in buttons.ToArray())
 		{
 			y += 30f;
-			if (GUI.Button(new Rect(x, y, windowRect.width - 20f, 25f), (button.state == TextGameButtonState.Normal ? string.Empty : "[" + button.state + "] ") + button.text))
+			if (GUI.Button(new Rect(x, y, windowRect.width - 20f, 25f), (button.state == TextGameButtonState.Normal ? string.Empty : "[" + button.state + "] ") + button.rawText))
 				SelectButton(button);
 		}
 	}

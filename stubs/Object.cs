@@ -61,7 +61,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			GameObject source = original as GameObject;
-			if (source == null) return original is Component ? ((Component)Instantiate(((Component)original).gameObject)).GetComponent(original.GetType()) : original;
+			if (source == null) return original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = source.CloneTree(null, map);
 			copy.name = source.name + "(Clone)";
