@@ -16,7 +16,8 @@ public enum FlyingMethod
 
 /// <summary>
 /// A flight: interpolatedCamera moves and turns from the start pose (the camera it leaves) to its
-/// own original pose as the transition's smoothTime goes from 0 to 1.
+/// own original pose as the transition's smoothTime goes from 0 to 1. Its speed is in scene units
+/// per second over its length.
 /// </summary>
 [Serializable]
 public class FlyingStruct
@@ -29,6 +30,7 @@ public class FlyingStruct
 	public bool turn;
 	public Vector3 startPosition;
 	public Quaternion startRotation;
+	public float length;
 
 	public FlyingStruct(kCameraControl _fromCamera, kCameraControl _toCamera, float _speed, FlyingInterpolation _interpolation, FlyingMethod _method, bool _turn)
 	{
@@ -40,6 +42,7 @@ public class FlyingStruct
 		turn = _turn;
 		startPosition = _fromCamera.transform.position;
 		startRotation = _fromCamera.transform.rotation;
+		length = Vector3.Distance(startPosition, _toCamera.originalPosition);
 	}
 
 	public virtual void Step(float smoothTime)

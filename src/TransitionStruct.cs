@@ -11,8 +11,8 @@ public class TransitionFadeSettings
 }
 
 /// <summary>
-/// A camera change that takes frames: smoothTime runs from 0 to 1 at the speed of its flight (else
-/// of its fade). A lookAtTarget turns the flying camera to it; a callbackObject gets
+/// A camera change that takes frames: smoothTime runs from 0 to 1 per second at its flight's speed
+/// over the flight's length (a flight with no length, or none, at its fade's speed per second). A lookAtTarget turns the flying camera to it; a callbackObject gets
 /// OnTransitionEnd when it ends.
 /// </summary>
 [Serializable]
@@ -30,7 +30,7 @@ public class TransitionStruct
 
 	public virtual float GetSpeed()
 	{
-		float speed = flyingStruct != null ? flyingStruct.speed : fader != null ? fader.speed : 1f;
+		float speed = flyingStruct != null && flyingStruct.length > 0f ? flyingStruct.speed / flyingStruct.length : fader != null ? fader.speed : 1f;
 		return speed * (settings != null ? settings.speedMultiplier : 1f);
 	}
 

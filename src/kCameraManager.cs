@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Knows the scene's cameras and the current one. Switch cuts to a camera, Match flies to it, and
 /// a transition made with CreateTransitionStruct runs its smoothTime from 0 to 1 over the frames.
+/// Start makes the first camera current as Switch does, so every listener knows it.
 /// Each change raises OnBeforeCameraChange and OnCameraChanged with (from, to, change method,
 /// flying, fading).
 /// </summary>
@@ -21,6 +22,7 @@ public class kCameraManager : kAsset
 	{
 		foreach (kCameraControl cameraControl in FindObjectsOfType(typeof(kCameraControl)))
 			AddCamera(cameraControl);
+		SwitchTo(GetCurrentCamera());
 	}
 
 	public virtual void AddCamera(kCameraControl cameraControl)

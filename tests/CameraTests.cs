@@ -18,7 +18,7 @@ public class CameraTests
 	{
 		Scene.Start(Scene.StandardData());
 		kCameraControl main = k.cameraManager.GetCurrentCamera();
-		kCameraControl side = AddCamera("Side", new Vector3(10f, 0f, 0f), 90f);
+		kCameraControl side = AddCamera("Side", new Vector3(1f, 0f, 0f), 90f);
 		Recorder recorder = Recorder.Add();
 
 		k.cameraManager.Match("Side");
@@ -26,9 +26,10 @@ public class CameraTests
 		Assert.Equal(new object[] { main, side, CameraChangeMethod.Match }, before.Take(3));
 		FlyingStruct flying = (FlyingStruct)before[3];
 		Assert.Null(before[4]);
+		// One scene unit per second over a flight of one unit: half-way after half a second.
 		Scene.Frames(16);
 		Assert.Equal(0.5f, k.cameraManager.GetCurrentTransition().smoothTime, 3);
-		Assert.Equal(new Vector3(5f, 0f, 0f), side.transform.position);
+		Assert.Equal(new Vector3(0.5f, 0f, 0f), side.transform.position);
 		Assert.Equal(45f, side.transform.eulerAngles.y, 1);
 		Assert.Same(main, k.cameraManager.GetCurrentCamera());
 		Scene.Frames(16);

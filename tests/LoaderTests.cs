@@ -62,7 +62,6 @@ public class LoaderTests
 	public void FadingOutFliesIntoTheLoaderAndMutesTheScene()
 	{
 		Start();
-		Host.deltaTime = 0.01f;
 		kCameraControl main = k.cameraManager.GetCurrentCamera();
 		main.target = new GameObject("Target").transform;
 		main.target.position = new Vector3(0f, 0f, 10f);
@@ -83,10 +82,12 @@ public class LoaderTests
 		Assert.Equal(0f, k.watermark.alpha);
 		Assert.Same(renderPlayer.transform, k.loader.loaderObject.transform.parent);
 
+		// At the example's frame time the flight of 2.476 units at 20 per second outlasts the
+		// loader's three Updates, and the volume follows it down.
 		Scene.Frames(2);
-		Assert.Equal(0.8f * 0.6f, k.audioListener.GetMasterVolume(), 3);
-		Scene.Frames(1);
 		TransitionStruct transition = k.cameraManager.GetCurrentTransition();
+		Assert.Equal(0.8f * (1f - transition.smoothTime), k.audioListener.GetMasterVolume(), 3);
+		Scene.Frames(1);
 		Assert.Equal("_dummy_camera", transition.flyingStruct.interpolatedCamera.name);
 		Assert.False(transition.flyingStruct.interpolatedCamera.camera.enabled);
 		Assert.Equal(60f, loaderCamera.camera.fieldOfView);

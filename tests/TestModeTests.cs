@@ -52,7 +52,6 @@ public class TestModeTests
 		Scene.Frames(1);
 
 		Scene.Click(Scene.Find("Button", "Next"));
-		Scene.Click(Scene.Find("Button", "Next"));
 		Assert.Equal("Side", k.cameraManager.GetCurrentCamera().name);
 		Scene.Click(Scene.Find("Button", "Prev"));
 		Assert.Equal("Main Camera", k.cameraManager.GetCurrentCamera().name);
