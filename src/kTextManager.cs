@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Knows the scene's labels; each label registers itself when it wakes.
+/// Knows the scene's labels: it finds them when it starts, and a label that wakes later registers
+/// itself.
 /// </summary>
 [Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Text/TextManager")]
@@ -11,6 +12,12 @@ public class kTextManager : kAsset
 {
 	[NonSerialized] public kText2D[] text2Ds = new kText2D[0];
 	[NonSerialized] public kText3D[] text3Ds = new kText3D[0];
+
+	public override void Start()
+	{
+		foreach (kText text in FindObjectsOfType(typeof(kText)))
+			Register(text);
+	}
 
 	public virtual void Register(kText text)
 	{

@@ -67,6 +67,17 @@ public class TextGameTests
 	}
 
 	[Fact]
+	public void ALabelBuiltBeforeTheServiceTakesPart()
+	{
+		kText2D early = null;
+		Scene.Start(Scene.StandardData(), host: () => early = Label("Heart", 0.5f, 0.2f));
+		k.textGame.Play();
+		Assert.True(k.textGame.isPlaying);
+		Assert.Equal("...", early.GetText());
+		Assert.Equal("Heart", k.textGameWindow.GetButtons().Single().rawText);
+	}
+
+	[Fact]
 	public void WithNoLabelTheGameDoesNotStart()
 	{
 		Scene.Start(Scene.StandardData());
