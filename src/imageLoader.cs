@@ -90,9 +90,15 @@ public class ImageLoader : MonoBehaviour
 		if ( image ) {
 			data[index].loadingState = ImageLoadingState.Done;
 			data[index].AddImage(imagePath, image);
+			// A default-language image also reaches the same path's entries that failed first.
+			for( i = 0; i < data.Length; ++i ) {
+				if ( languageId == defaultLanguage && data[i].path == imagePath && data[i].loadingState == ImageLoadingState.Error ) {
+					data[i].image = image;
+				}
+			}
 		} else {
-			// On failure the entry takes the image of the same path's default-language entry,
-			// which may still be null.
+			// On failure the entry takes the image of the same path's default-language entry; if
+			// that one has not arrived yet, the entry gets it when it does.
 			for( i = 0; i < data.Length; ++i ) {
 				if ( data[i].path == imagePath && data[i].language == defaultLanguage ) {
 					data[index].image = data[i].image;

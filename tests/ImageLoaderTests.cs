@@ -49,8 +49,8 @@ public class ImageLoaderTests
 		using (TestServer server = new TestServer())
 		{
 			server.Bytes("/languages/en/other.png", Png(3, Color.white));
-			server.Bytes("/languages/en/map.png", Png(9, Color.blue));
-			server.routes["/languages/de/map.png"] = r => { Thread.Sleep(300); return (404, new byte[0]); };
+			// The default-language image comes after the localized 404, as over http it usually does.
+			server.routes["/languages/en/map.png"] = r => { Thread.Sleep(300); return (200, Png(9, Color.blue)); };
 			server.Bytes("/languages/de/other.png", Png(4, Color.black));
 			Scene.Start(Scene.StandardData());
 			k.dataSource.baseUrl = server.url;

@@ -16,10 +16,6 @@ public class RelatedTests
 			"dbinit.json", "{\"id\":\"scene1\",\"settings\":{\"relatedAddress\":\"" + server.url + "related.php\"},\"controls\":{\"related\":true}}",
 			"service.json", "{\"settings\":{\"relatedImgAddress\":\"" + server.url + "img\"}}",
 			"languages/en/service.json", language));
-		// The skin is an engine asset; these are the sizes of the thumbnail's frame in it.
-		GUIStyle image = k.skinManager.GetCurrentGUISkin().GetStyle("Related Image");
-		image.fixedWidth = image.fixedHeight = 110;
-		image.margin = new RectOffset(4, 4, 4, 4);
 		return server;
 	}
 
@@ -100,7 +96,7 @@ public class RelatedTests
 			GUIDraw thumbnail = GUI.draws.First(d => d.kind == "Texture");
 			Assert.True(thumbnail.rect.x < title.rect.x);
 			Assert.True(title.rect.x >= Screen.width - k.relatedPage.GetVisibleWidth());
-			Assert.Equal(110, thumbnail.texture.width);
+			Assert.Equal(new[] { 110f, 110f }, new[] { thumbnail.rect.width, thumbnail.rect.height });
 			Assert.True(Scene.Drawn("Lungs"));
 			Assert.Contains("/img/anatomy/101/110.jpg", server.requests);
 			Assert.Contains("/img/anatomy/102/110.jpg", server.requests);

@@ -121,7 +121,8 @@ sealed class TestServer : IDisposable
 		{
 			HttpListenerContext context;
 			try { context = listener.GetContext(); } catch (Exception) { return; }
-			ThreadPool.QueueUserWorkItem(_ => Answer(context));
+			// A thread of its own, so a slow reply does not hold up the thread pool the downloads use.
+			new Thread(() => Answer(context)) { IsBackground = true }.Start();
 		}
 	}
 
