@@ -34,7 +34,7 @@ namespace UnityEngine
 			Resources.registered.Clear();
 			Application.Reset();
 			Screen.Reset();
-			Input.touches.Clear();
+			Input.Reset();
 			RenderTexture.active = null;
 			Gizmos.icons.Clear();
 		}
@@ -75,6 +75,7 @@ namespace UnityEngine
 			}
 			Event.current = new Event();
 			ResumeCoroutines(true);
+			Input.EndFrame();
 			foreach (KeyValuePair<Object, float> pending in Object.pendingDestroy.ToArray())
 				if (pending.Value <= Time.time) { Object.pendingDestroy.Remove(pending); Object.DestroyImmediate(pending.Key); }
 		}

@@ -1,7 +1,7 @@
 // Stand-in for the engine's platform services: Application, Debug, Screen (with the frame buffer
-// cameras fill), Input (touches the host sets), Time, PlayerPrefs (a file under
-// persistentDataPath), QualitySettings, Resources (what the host registered), AudioListener, and
-// the Android bridge, which throws as it does off a device.
+// cameras fill, captured to a PNG file), Input (touches, keys, mouse buttons and axes the host
+// sets), Time, PlayerPrefs (a file under persistentDataPath), QualitySettings, Resources (what the
+// host registered), AudioListener, and the Android bridge, which throws as it does off a device.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -53,6 +53,16 @@ namespace UnityEngine
 			externalCalls.Add(new object[] { functionName }.Concat(args).ToArray());
 		}
 		public static void Quit() { quitRequested = true; }
+		/// Writes the screen as a PNG file, each pixel repeated superSize times each way.
+		public static void CaptureScreenshot(string filename, int superSize)
+		{
+			int scale = Math.Max(1, superSize);
+			Texture2D shot = new Texture2D(Screen.width * scale, Screen.height * scale, TextureFormat.RGB24, false);
+			for (int y = 0; y < shot.height; y++)
+				for (int x = 0; x < shot.width; x++)
+					shot.SetPixel(x, y, Screen.buffer[y / scale * Screen.width + x / scale]);
+			File.WriteAllBytes(filename, shot.EncodeToPNG());
+		}
 	}
 
 	public static class Debug
@@ -121,13 +131,26 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
+	public enum KeyCode { Space = 32, A = 97, C = 99, D = 100, E = 101, Q = 113, S = 115, W = 119 }
+
 	public static class Input
 	{
-		/// Touches the host sets for the coming frames.
+		/// Touches, held keys, held mouse buttons and axis values the host sets for the coming frames.
 		public static List<Touch> touches = new List<Touch>();
+		public static HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		public static HashSet<int> mouseButtons = new HashSet<int>();
+		public static Dictionary<string, float> axes = new Dictionary<string, float>();
+		static HashSet<KeyCode> lastKeys = new HashSet<KeyCode>();
 		public static Vector3 mousePosition;
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
+		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		/// True in the first frame the key is held.
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
+		public static bool GetMouseButton(int button) { return mouseButtons.Contains(button); }
+		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+		internal static void EndFrame() { lastKeys = new HashSet<KeyCode>(keys); }
+		internal static void Reset() { touches.Clear(); keys.Clear(); mouseButtons.Clear(); axes.Clear(); lastKeys.Clear(); }
 	}
 
 	/// Kept in a file under persistentDataPath, so a value outlives a run.

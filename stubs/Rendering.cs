@@ -16,6 +16,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public int cullingMask = -1;

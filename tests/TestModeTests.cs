@@ -110,6 +110,32 @@ public class TestModeTests
 	}
 
 	[Fact]
+	public void TheScreenshotPanelTakesPicturesAndFliesTheCamera()
+	{
+		ScreenshotTaker taker = null;
+		Scene.Start(Scene.StandardData(), 320, 240, () => taker = (ScreenshotTaker)new GameObject("ScreenshotTaker").AddComponent(typeof(ScreenshotTaker)));
+		Scene.Frames(1);
+		Scene.Click(Scene.Find("Toggle", "Screenshot"));
+		taker.superSizeValue = "2";
+		Input.keys.Add(KeyCode.Space);
+		Scene.Frames(1);
+		Input.keys.Clear();
+		Texture2D picture = new Texture2D(2, 2);
+		picture.LoadImage(System.IO.File.ReadAllBytes(System.IO.Directory.GetFiles(Application.persistentDataPath, "*.png").Single()));
+		Assert.Equal(new[] { 640, 480 }, new[] { picture.width, picture.height });
+
+		// C, then W held for a second at the movement speed of 1.
+		Transform camera = k.cameraManager.GetCurrentCamera().transform;
+		Input.keys.Add(KeyCode.C);
+		Scene.Frames(1);
+		Input.keys.Clear();
+		Input.keys.Add(KeyCode.W);
+		Scene.Frames(32);
+		Input.keys.Clear();
+		Assert.Equal(new Vector3(0f, 0f, 1f), camera.position);
+	}
+
+	[Fact]
 	public void VideoModeSilencesTheOverlayAndReplaysTheScene()
 	{
 		Scene.Start(Scene.StandardData());
