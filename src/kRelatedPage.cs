@@ -542,8 +542,8 @@ public class kRelatedPage : kPage
 
 				if (guiUpdated)
 				{
-					// The rect is measured once, on Repaint. ResetRect, called on skin change,
-					// makes it measure again.
+					// The rect is measured once, on Repaint. ResetRect, called on skin change and
+					// when a thumbnail arrives, makes it measure again.
 					if (tempRelated.rect == kConstants.NULLRECT && @event.type == EventType.Repaint)
 					{
 						tempRelated.rect = GUILayoutUtility.GetLastRect();
@@ -589,6 +589,8 @@ public class kRelatedPage : kPage
 				if (id == related [i].imageUrl)
 					related [i].image = file.texture;
 			}
+			// A thumbnail moves the rows, so they are measured again where they now stand.
+			ResetRects();
 		}
 	}
 }

@@ -11,7 +11,9 @@ public class RelatedTests
 	{
 		TestServer server = new TestServer();
 		server.Text("/related.php", List);
-		server.Bytes("/img/anatomy/101/110.jpg", new Texture2D(110, 110).EncodeToPNG());
+		// The thumbnail comes after the page has drawn its rows, and moves them.
+		byte[] thumbnail = new Texture2D(110, 110).EncodeToPNG();
+		server.routes["/img/anatomy/101/110.jpg"] = r => { System.Threading.Thread.Sleep(200); return (200, thumbnail); };
 		Scene.Start(Scene.Data(
 			"dbinit.json", "{\"id\":\"scene1\",\"settings\":{\"relatedAddress\":\"" + server.url + "related.php\"},\"controls\":{\"related\":true}}",
 			"service.json", "{\"settings\":{\"relatedImgAddress\":\"" + server.url + "img\"}}",
@@ -98,8 +100,8 @@ public class RelatedTests
 			Assert.True(title.rect.x >= Screen.width - k.relatedPage.GetVisibleWidth());
 			Assert.Equal(new[] { 110f, 110f }, new[] { thumbnail.rect.width, thumbnail.rect.height });
 			Assert.True(Scene.Drawn("Lungs"));
-			Assert.Contains("/img/anatomy/101/110.jpg", server.requests);
-			Assert.Contains("/img/anatomy/102/110.jpg", server.requests);
+			// The thumbnails load one at a time: the second is asked for once the first is in.
+			Assert.True(Scene.Until(() => { lock (server.requests) return server.requests.Contains("/img/anatomy/102/110.jpg"); }));
 		}
 	}
 

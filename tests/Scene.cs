@@ -126,16 +126,20 @@ sealed class TestServer : IDisposable
 		}
 	}
 
+	/// A reply that outlives its test (the listener closed) is dropped.
 	void Answer(HttpListenerContext context)
 	{
+		string path = context.Request.Url.AbsolutePath;
+		lock (requests) requests.Add(context.Request.Url.PathAndQuery);
+		(int status, byte[] body) reply = routes.ContainsKey(path) ? routes[path](context.Request) : (404, Encoding.UTF8.GetBytes("not found"));
+		try
 		{
-			string path = context.Request.Url.AbsolutePath;
-			lock (requests) requests.Add(context.Request.Url.PathAndQuery);
-			(int status, byte[] body) reply = routes.ContainsKey(path) ? routes[path](context.Request) : (404, Encoding.UTF8.GetBytes("not found"));
 			context.Response.StatusCode = reply.status;
 			context.Response.KeepAlive = false;
-			try { context.Response.OutputStream.Write(reply.body, 0, reply.body.Length); context.Response.Close(); } catch (Exception) { }
+			context.Response.OutputStream.Write(reply.body, 0, reply.body.Length);
+			context.Response.Close();
 		}
+		catch (Exception) { }
 	}
 
 	public void Dispose() { listener.Stop(); listener.Close(); }
