@@ -12,8 +12,8 @@ public class TransitionFadeSettings
 
 /// <summary>
 /// A camera change that takes frames: smoothTime runs from 0 to 1 per second at its flight's speed
-/// over the flight's length (a flight with no length, or none, at its fade's speed per second). A lookAtTarget turns the flying camera to it; a callbackObject gets
-/// OnTransitionEnd when it ends.
+/// over the flight's length (without a flight or its length, at its fade's speed per second). A
+/// lookAtTarget turns the flying camera to it; a callbackObject gets OnTransitionEnd when it ends.
 /// </summary>
 [Serializable]
 public class TransitionStruct
