@@ -77,11 +77,6 @@ public class kText : kAsset
 		ApplyText();
 	}
 
-	public virtual TextHiddenState GetHiddenState()
-	{
-		return hiddenState;
-	}
-
 	public virtual void SetSelectedState(TextSelectedState state)
 	{
 		selectedState = state;
