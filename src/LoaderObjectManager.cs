@@ -136,6 +136,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
             loaderScreenshotTexture.ReadPixels(new UnityEngine.Rect((float) 0, (float) 0, (float) UnityEngine.Screen.width, (float) UnityEngine.Screen.height), 0, 0, true);
             loaderScreenshotTexture.Apply();
             fromCamera.camera.targetTexture = null;
+            UnityEngine.Object.Destroy(targetTexture);
             UnityEngine.RenderTexture.active = rendText;
             fadeOutCamera.backgroundTexture = loaderScreenshotTexture;
             // Clearing only depth lets the screenshot background show behind the loader camera.

@@ -49,11 +49,11 @@ public class TextGameItem : System.Object
 		
 		if (IsText2D())
 		{
-			retquality = AsText2D().GetSelectedState() == TextSelectedState.Normal;
+			retquality = AsText2D().GetSelectedState() == TextSelectedState.Selected;
 		}
 		else if (IsText3D())
 		{
-			retquality = AsText3D().GetSelectedState() == TextSelectedState.Normal;
+			retquality = AsText3D().GetSelectedState() == TextSelectedState.Selected;
 		}
 		
 		return retquality;

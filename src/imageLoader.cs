@@ -196,10 +196,11 @@ public class ImageLoader : MonoBehaviour
 		for(int i = 0; i < enumerator.Length; ++i){
 			ImageLoaderRenderTextureData data = enumerator[i];
 			data.UpdateSize(kGlobals.skinSize);
+			// The data entry that holds the old render texture takes the resized one.
+			for(int j = 0; j < this.data.Length; ++j){
+				if ( this.data[j].image == internalImages[data.index] ) this.data[j].image = data.renderTexture;
+			}
 			internalImages[data.index] = data.renderTexture;
-			// Uses the same index for data, which holds only while internal images are the first
-			// entries added to data.
-			this.data[data.index].image = data.renderTexture;
 		}
 	}
 }

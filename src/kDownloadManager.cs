@@ -241,7 +241,7 @@ public virtual AudioClip GetAudioClip(bool _threeD, bool _stream, AudioType _aud
 }
 
 public virtual void LoadImageIntoTexture(Texture2D _texture) {
-	_texture = texture;
+	_texture.LoadImage(bytes);
 }
 
 public virtual Texture2D GetTexture() {

@@ -93,6 +93,7 @@ public class kImageDrop : kAsset
 		{
 			k.control.SetFullScreen(false);
 			k.menuButtonBar.Show();
+			switchToFullScreen = false;
 		}
 		
 		SendPNG(sshot);
@@ -246,7 +247,7 @@ public class kImageDrop : kAsset
 					if (!kJson.JsonContainsKey(jdata[i], "type") || !kJson.JsonContainsKey(jdata[i], "question") || !kUtils.StringsEqual(kJson.JsonToString(jdata[i]["type"]), "Text"))
 						continue;
 					
-					str += kJson.JsonToString(jdata[i]["question"]);
+					str += kConverter.ReplaceQuoteMarks(kJson.JsonToString(jdata[i]["question"]));
 					break;
 				}
 			}
@@ -324,10 +325,12 @@ public class kImageDrop : kAsset
 					if (!kJson.JsonContainsKey(jdata[i], "type") || !kJson.JsonContainsKey(jdata[i], "question") || !kUtils.StringsEqual(kJson.JsonToString(jdata[i]["type"]), "Hint"))
 						continue;
 					
-					str += kJson.JsonToString(jdata[i]["question"]) + "\",";
+					str += kConverter.ReplaceQuoteMarks(kJson.JsonToString(jdata[i]["question"]));
 					break;
 				}
 			}
+			
+			str += "\",";
 			
 			string[] hints = new string[0];
 			string[] names = new string[0];
@@ -387,13 +390,13 @@ public class kImageDrop : kAsset
 			
 			a = 0;
 			
-			// Trims pairs at random down to nofa (3), but never removes the currently shown hint.
-			// If that hint appears more than three times, this loop never ends.
+			// Trims pairs at random down to nofa (3), but never removes the last pair with the
+			// currently shown hint.
 			while (hints.Length > nofa)
 			{
 				a = UnityEngine.Random.Range(0, hints.Length);
 				
-				if (kUtils.StringsEqual(hints[a], ((kHint)k.textHint).GetHint().rawText))
+				if (kUtils.StringsEqual(hints[a], ((kHint)k.textHint).GetHint().rawText) && System.Array.IndexOf(hints, hints[a]) == System.Array.LastIndexOf(hints, hints[a]))
 					continue;
 				
 				hints = kUtils.RemoveItemFromArrayAtIndex(hints, a);
@@ -483,10 +486,12 @@ public class kImageDrop : kAsset
 					if (!kJson.JsonContainsKey(jdata[i], "type") || !kJson.JsonContainsKey(jdata[i], "question") || !kUtils.StringsEqual(kJson.JsonToString(jdata[i]["type"]), "Info"))
 						continue;
 					
-					str += kJson.JsonToString(jdata[i]["question"]) + "\",";
+					str += kConverter.ReplaceQuoteMarks(kJson.JsonToString(jdata[i]["question"]));
 					break;
 				}
 			}
+			
+			str += "\",";
 			
 			string[] answers = new string[0];
 			string completionText = string.Empty;
@@ -512,7 +517,7 @@ public class kImageDrop : kAsset
 						// Moves leading punctuation or spaces out of the bold word into the text,
 						// so only the word becomes the answer. i > 0 stops this on the first
 						// piece.
-						while (i > 0 && kUtils.IsStringInArray(string.Empty + textparts[j][2], delimiters, false))
+						while (i > 0 && textparts[j].Length > 2 && kUtils.IsStringInArray(string.Empty + textparts[j][2], delimiters, false))
 						{
 							completionText += string.Empty + textparts[j][2];
 							textparts[j] = textparts[j].Substring(0, 2) + textparts[j].Substring(3, textparts[j].Length - 3);

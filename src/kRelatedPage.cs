@@ -340,7 +340,7 @@ public class kRelatedPage : kPage
 				{
 					// if url has no protocol let's try the www one
 					if (!kUtils.HasProtocol(url))
-						relatedUrl = "http://www.learning-portal.example" + relatedUrl;
+						relatedUrl = "http://www.learning-portal.example" + url;
 					
 					wwwRelatedData = k.downloadManager.CreateDownload(relatedUrl);
 					yield return StartCoroutine(wwwRelatedData.WaitForDownload());

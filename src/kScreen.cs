@@ -304,7 +304,11 @@ public override void  Awake (){
 		}
 		screenshotTexture.Apply(true);
 		// Zero or negative sizes keep the full screen resolution.
-		if (width > 0 && height > 0) screenshotTexture = ScaleTexture(screenshotTexture, width, height);
+		if (width > 0 && height > 0) {
+			var fullTexture = screenshotTexture;
+			screenshotTexture = ScaleTexture(screenshotTexture, width, height);
+			if (fullTexture != screenshotTexture) Destroy(fullTexture);
+		}
 		k.events.DoScreenshot(screenshotTexture);
 	}
 
@@ -322,6 +326,7 @@ public override void  Awake (){
 	/// Clears the screenshot texture.
 	/// </summary>
 	public virtual void  ClearScreenshotTexture (){
+		if (screenshotTexture) Destroy(screenshotTexture);
 		screenshotTexture = null;
 	}
 

@@ -42,6 +42,9 @@ public class DownloadTests
 			DownloadStruct image = Finished(k.downloadManager.CreateDownload(server.url + "b.png"));
 			Assert.Equal(4, image.texture.width);
 			Assert.Equal(Color.red, image.texture.GetPixel(1, 1));
+			Texture2D filled = new Texture2D(1, 1);
+			image.LoadImageIntoTexture(filled);
+			Assert.Equal(Color.red, filled.GetPixel(1, 1));
 			Assert.NotNull(Finished(k.downloadManager.CreateDownload(server.url + "tone.ogg")).audioClip);
 			Assert.Equal(new byte[] { 1, 2, 3 }, Finished(k.downloadManager.CreateDownload(server.url + "c.zip")).bytes);
 			DownloadStruct bundle = Finished(k.downloadManager.CreateDownload(server.url + "d.d3d"));

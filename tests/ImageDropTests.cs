@@ -13,7 +13,7 @@ public class ImageDropTests
 	{
 		Scene.Start(Scene.Data(
 			"dbinit.json", "{\"id\":\"s\",\"title\":\"The \\\"heart\\\"\"}", "service.json", "{}",
-			"languages/en/service.json", "{\"external\":{\"exercise\":[{\"type\":\"Hint\",\"question\":\"Pair them\"},{\"type\":\"Text\",\"question\":\"Name them\"},{\"type\":\"Info\",\"question\":\"Fill in\"}]}}"), host: host);
+			"languages/en/service.json", "{\"external\":{\"exercise\":[{\"type\":\"Hint\",\"question\":\"Pair them\"},{\"type\":\"Text\",\"question\":\"Name them\"}]}}"), host: host);
 		k.controlButtons.buttons = new[] { new ControlButtonStruct { id = "front", text = "Front", rawText = "Front" } };
 	}
 
@@ -52,6 +52,7 @@ public class ImageDropTests
 		Assert.False(kGlobals.fullScreen);
 		Assert.True(k.menuButtonBar.visible);
 		Assert.Single(recorder.Of("OnScreenshotTaken"));
+		Assert.False(k.imageDrop.IsTakingScreenshot());
 		Assert.False(k.virtualJoystick.isActive);
 		GameObject.Find("Service").SendMessage("OnScreenshotModeDisabled");
 		Assert.True(k.virtualJoystick.isActive);
@@ -103,6 +104,14 @@ public class ImageDropTests
 		Assert.Equal(3 + 3 + 2, texts.Length);
 		Assert.Contains("hint4", texts);
 		Assert.Equal(2, texts.Count(t => t.StartsWith("Other")));
+
+		// More pairs with the shown hint than there is room for: one of them goes.
+		Start();
+		for (int i = 0; i < 4; i++) Label("Name" + i, 0.5f, 0.5f, "same");
+		k.textHint.rawText = "same";
+		state = State(Drop(ImageDropType.Hint));
+		Assert.Equal(6, (int)state["num_of_answers"]);
+		Assert.Equal("same", (string)state["answer_2"]["text"]);
 	}
 
 	[Fact]
@@ -139,6 +148,15 @@ public class ImageDropTests
 		Assert.Equal("heart", (string)state["answer_0"]["text"]);
 		string kept = (string)state["answer_1"]["text"];
 		Assert.Equal("The #ANSWER_0# pumps the blood around. Air fills the " + (kept == "lungs" ? "#ANSWER_1# and airways." : "lungs and #ANSWER_1#."), text);
+		// No Info question in the language data: the question stays empty.
+		Assert.Equal("", (string)state["question_text"]);
+
+		// Empty bold runs, or bold runs of punctuation only, stay plain text.
+		Start();
+		k.infoPage.selectedText = "A <b></b> b <b>?!</b> the <b>heart</b>.";
+		state = State(Drop(ImageDropType.Info));
+		Assert.Equal(1, (int)state["num_of_answers"]);
+		Assert.Equal("A b ?! the #ANSWER_0#.", (string)state["completion_text"]);
 	}
 
 	[Fact]

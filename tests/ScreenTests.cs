@@ -107,6 +107,7 @@ public class ScreenTests
 		Scene.Frames(1);
 		Texture2D scaled = (Texture2D)recorder.Of("OnScreenshot").Last()[0];
 		Assert.Equal(16, scaled.width);
+		Assert.False(shot);
 		Assert.Equal(1f, scaled.GetPixel(3, 3).a, 2);
 	}
 

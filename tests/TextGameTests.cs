@@ -101,6 +101,7 @@ public class TextGameTests
 		// A label, then the matching button: every label with that text shows again.
 		ClickLabel(heart);
 		Assert.Equal(TextSelectedState.Selected, heart.GetSelectedState());
+		Assert.Equal(new[] { true, false }, new[] { heart, lung }.Select(l => k.textGame.GetAvailableItems().Single(i => i.textComponent == l).IsSelected()));
 		Assert.True(k.textGame.HasSelectedItem());
 		ChooseButton("Heart");
 		Assert.Equal("Heart", heart2.GetText());
