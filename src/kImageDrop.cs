@@ -656,7 +656,7 @@ public class kImageDrop : kAsset
 			}
 			
 			str += "\"completion_text\":\"" + kConverter.ReplaceQuoteMarks(completionText.Trim()) + "\",";
-			str += "\"num_of_answers\":" + answers.Length + ",";
+			str += "\"num_of_answers\":" + answers.Length + (answers.Length > 0 ? "," : string.Empty);
 			
 			for (i = 0; i < answers.Length; i++)
 				str += "\"answer_" + i + "\":{\"text\":\"" + kConverter.ReplaceQuoteMarks(answers[i]) + "\"" + (i != answers.Length - 1 ? "}," : "}");

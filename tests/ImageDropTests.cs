@@ -151,12 +151,12 @@ public class ImageDropTests
 		// No Info question in the language data: the question stays empty.
 		Assert.Equal("", (string)state["question_text"]);
 
-		// Empty bold runs, or bold runs of punctuation only, stay plain text.
+		// Empty bold runs, or bold runs of punctuation only, stay plain text: no answers.
 		Start();
-		k.infoPage.selectedText = "A <b></b> b <b>?!</b> the <b>heart</b>.";
+		k.infoPage.selectedText = "A <b></b> b <b>?!</b> c.";
 		state = State(Drop(ImageDropType.Info));
-		Assert.Equal(1, (int)state["num_of_answers"]);
-		Assert.Equal("A b ?! the #ANSWER_0#.", (string)state["completion_text"]);
+		Assert.Equal(0, (int)state["num_of_answers"]);
+		Assert.Equal("A b ?! c.", (string)state["completion_text"]);
 	}
 
 	[Fact]
