@@ -63,25 +63,25 @@ public class Dummymator : MonoBehaviour
 			{
 				if (useDummy)
 				{
-					float num = 0f;
+					float factor = 0f;
 					if (dummyUsedAxis == DummyAxis.x)
 					{
 						// Maps the clamped axis value to 0..1 from limit x to limit y; with limits
 						// (0, 2) and position 0.5 this gives 0.25. Equal limits divide by zero.
-						num = Mathf.Abs(Mathf.Clamp(dummyObject.localPosition.x, dummyLimits.x, dummyLimits.y) - dummyLimits.x) / Mathf.Abs(dummyLimits.x - dummyLimits.y);
+						factor = Mathf.Abs(Mathf.Clamp(dummyObject.localPosition.x, dummyLimits.x, dummyLimits.y) - dummyLimits.x) / Mathf.Abs(dummyLimits.x - dummyLimits.y);
 					}
 					else
 					{
 						if (dummyUsedAxis == DummyAxis.y)
 						{
-							num = Mathf.Abs(Mathf.Clamp(dummyObject.localPosition.y, dummyLimits.x, dummyLimits.y) - dummyLimits.x) / Mathf.Abs(dummyLimits.x - dummyLimits.y);
+							factor = Mathf.Abs(Mathf.Clamp(dummyObject.localPosition.y, dummyLimits.x, dummyLimits.y) - dummyLimits.x) / Mathf.Abs(dummyLimits.x - dummyLimits.y);
 						}
 						else if (dummyUsedAxis == DummyAxis.z)
 						{
-							num = Mathf.Abs(Mathf.Clamp(dummyObject.localPosition.z, dummyLimits.x, dummyLimits.y) - dummyLimits.x) / Mathf.Abs(dummyLimits.x - dummyLimits.y);
+							factor = Mathf.Abs(Mathf.Clamp(dummyObject.localPosition.z, dummyLimits.x, dummyLimits.y) - dummyLimits.x) / Mathf.Abs(dummyLimits.x - dummyLimits.y);
 						}
 					}
-					renderer.materials[i].color = Color.Lerp(tempColors[i], targetColors[i], num);
+					renderer.materials[i].color = Color.Lerp(tempColors[i], targetColors[i], factor);
 				}
 				else
 				{
@@ -105,14 +105,9 @@ public class Dummymator : MonoBehaviour
 		{
 			tempToggleAll = toggleAll;
 			int i = 0;
-			bool[] array = isUsed;
-			int length = array.Length;
-			while (i < length)
+			while (i < isUsed.Length)
 			{
-				bool[] array2 = array;
-				int num = i;
-				bool flag = toggleAll;
-				array2[num] = flag;
+				isUsed[i] = toggleAll;
 				i++;
 			}
 		}
@@ -120,14 +115,9 @@ public class Dummymator : MonoBehaviour
 		{
 			tempGlobalColor = globalColor;
 			int i = 0;
-			Color[] array3 = targetColors;
-			int length2 = array3.Length;
-			while (i < length2)
+			while (i < targetColors.Length)
 			{
-				Color[] array4 = array3;
-				int num2 = i;
-				Color color = globalColor;
-				array4[num2] = color;
+				targetColors[i] = globalColor;
 				i++;
 			}
 		}

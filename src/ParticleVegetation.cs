@@ -19,7 +19,7 @@ public class ParticleVegetation : MonoBehaviour
 	public virtual void Update()
 	{
 		ParticleEmitter particleEmitter = GetComponent("MeshParticleEmitter") as ParticleEmitter;
-		ParticleRenderer renderer = (ParticleRenderer)(object)GetComponent(typeof(ParticleRenderer));
+		ParticleRenderer renderer = (ParticleRenderer)GetComponent(typeof(ParticleRenderer));
 		RandomizeUV();
 	}
 
@@ -54,14 +54,12 @@ public class ParticleVegetation : MonoBehaviour
 		if (particles.Length > 1 && particles[0].energy == particles[1].energy)
 		{
 			int i = 0;
-			Particle[] array = particles;
-			int length = array.Length;
-			while (i < length)
+			while (i < particles.Length)
 			{
 				float startEnergy = particles[i].startEnergy;
 				// The lower bound of 0.001 keeps the energy above zero, so the particle is not
 				// removed right away.
-				particles[i].energy = UnityEngine.Random.Range(1f / 1000f, startEnergy);
+				particles[i].energy = UnityEngine.Random.Range(0.001f, startEnergy);
 				i++;
 			}
 			gameObject.particleEmitter.particles = particles;
@@ -74,13 +72,13 @@ public class ParticleVegetation : MonoBehaviour
 	/// </summary>
 	public virtual void UpdateMesh()
 	{
-		Mesh sharedMesh = ((MeshFilter)(object)gameObject.GetComponent(typeof(MeshFilter))).sharedMesh;
-		Mesh sharedMesh2 = ((MeshFilter)(object)transform.parent.gameObject.GetComponent(typeof(MeshFilter))).sharedMesh;
-		if (sharedMesh != sharedMesh2 || refresh)
+		Mesh sharedMesh = ((MeshFilter)gameObject.GetComponent(typeof(MeshFilter))).sharedMesh;
+		Mesh parentSharedMesh = ((MeshFilter)transform.parent.gameObject.GetComponent(typeof(MeshFilter))).sharedMesh;
+		if (sharedMesh != parentSharedMesh || refresh)
 		{
 			refresh = false;
-			((MeshFilter)(object)gameObject.GetComponent(typeof(MeshFilter))).sharedMesh = sharedMesh2;
-			((ParticleEmitter)(object)gameObject.GetComponent(typeof(ParticleEmitter))).ClearParticles();
+			((MeshFilter)gameObject.GetComponent(typeof(MeshFilter))).sharedMesh = parentSharedMesh;
+			((ParticleEmitter)gameObject.GetComponent(typeof(ParticleEmitter))).ClearParticles();
 		}
 	}
 }

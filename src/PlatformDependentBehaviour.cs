@@ -52,41 +52,38 @@ public class PlatformDependentBehaviour : MonoBehaviour
 				continue;
 			}
 			int j = 0;
-			Behaviour[] array = affectedBehaviours;
-			while (j < array.Length)
+			while (j < affectedBehaviours.Length)
 			{
-				if ((bool)array[j])
+				if (affectedBehaviours[j])
 				{
 					switch (effect)
 					{
 					case PlatformDependentBehaviourEffect.enable:
-						array[j].enabled = IsQualityMatch(qualityFilter[i]);
+						affectedBehaviours[j].enabled = IsQualityMatch(qualityFilter[i]);
 						break;
 					case PlatformDependentBehaviourEffect.disable:
-						array[j].enabled = !IsQualityMatch(qualityFilter[i]);
+						affectedBehaviours[j].enabled = !IsQualityMatch(qualityFilter[i]);
 						break;
 					// Destroy acts at once, and the removed entries then read as null and are
 					// skipped.
 					case PlatformDependentBehaviourEffect.destroy:
-						UnityEngine.Object.DestroyImmediate(array[j]);
+						UnityEngine.Object.DestroyImmediate(affectedBehaviours[j]);
 						break;
 					}
 				}
 				j++;
 			}
-			GameObject[] array2 = affectedGameObjects;
+			GameObject[] gameObjects = affectedGameObjects;
 			// Appends this object, so disable or destroy can also switch off the object running
 			// this script; if it is deactivated, Update stops.
 			if (isThisGameObjectAffected)
 			{
-				array2 = (GameObject[])(object)RuntimeServices.AddArrays(typeof(GameObject), (Array)array2, (Array)new GameObject[1] { gameObject });
+				gameObjects = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), gameObjects, new GameObject[1] { gameObject });
 			}
 			int k = 0;
-			GameObject[] array3 = array2;
-			int length = array3.Length;
-			while (k < length)
+			while (k < gameObjects.Length)
 			{
-				if (!array3[k])
+				if (!gameObjects[k])
 				{
 					k++;
 					continue;
@@ -94,13 +91,13 @@ public class PlatformDependentBehaviour : MonoBehaviour
 				switch (effect)
 				{
 				case PlatformDependentBehaviourEffect.enable:
-					array3[k].SetActive(IsQualityMatch(qualityFilter[i]));
+					gameObjects[k].SetActive(IsQualityMatch(qualityFilter[i]));
 					break;
 				case PlatformDependentBehaviourEffect.disable:
-					array3[k].SetActive(!IsQualityMatch(qualityFilter[i]));
+					gameObjects[k].SetActive(!IsQualityMatch(qualityFilter[i]));
 					break;
 				case PlatformDependentBehaviourEffect.destroy:
-					UnityEngine.Object.DestroyImmediate(array3[k]);
+					UnityEngine.Object.DestroyImmediate(gameObjects[k]);
 					break;
 				}
 				k++;

@@ -42,19 +42,17 @@ public class QuitScreenCleaner : MonoBehaviour
 	/// </summary>
 	public virtual void DoQuitScreen()
 	{
-		Transform[] array = (Transform[])(object)UnityEngine.Object.FindObjectsOfType(typeof(Transform));
-		GameObject[] array2 = new GameObject[0];
-		Transform[] array3 = array;
-		int num = 0;
-		int length = array3.Length;
-		while (num < length)
+		Transform[] transforms = (Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform));
+		GameObject[] roots = new GameObject[0];
+		int i = 0;
+		while (i < transforms.Length)
 		{
-			if (!array3[num].parent)
+			if (!transforms[i].parent)
 			{
-				array2 = (GameObject[])(object)RuntimeServices.AddArrays(typeof(GameObject), (Array)array2, (Array)new GameObject[1] { array3[num].gameObject });
-				array3[num].gameObject.SetActive(false);
+				roots = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), roots, new GameObject[1] { transforms[i].gameObject });
+				transforms[i].gameObject.SetActive(false);
 			}
-			num++;
+			i++;
 		}
 		// Reactivated explicitly, because this object may be a root that the loop just switched
 		// off.
@@ -73,16 +71,14 @@ public class QuitScreenCleaner : MonoBehaviour
 			child.gameObject.SetActive(true);
 			UnityRuntimeServices.Update(enumerator, child);
 		}
-		int num2 = 0;
-		GameObject[] array4 = array2;
-		int length2 = array4.Length;
-		while (num2 < length2)
+		int j = 0;
+		while (j < roots.Length)
 		{
-			if (array4[num2].gameObject != gameObject)
+			if (roots[j].gameObject != gameObject)
 			{
-				UnityEngine.Object.Destroy(array4[num2], 0.1f);
+				UnityEngine.Object.Destroy(roots[j], 0.1f);
 			}
-			num2++;
+			j++;
 		}
 		countdown = true;
 	}
@@ -112,36 +108,30 @@ public class QuitScreenCleaner : MonoBehaviour
 	/// </summary>
 	public virtual void DoQuitScreenAction(string action)
 	{
-		string uri = action;
-		string[] array;
-		
-		
-		if (uri == "rate_app")
+		if (action == "rate_app")
 		{
 			Debug.Log("rate_app");
 			// Opens the rate link once for each path segment that starts with "com.".
-			array = Application.persistentDataPath.Split("/"[0]);
-			int num = 0;
-			string[] array2 = array;
-			int length = array2.Length;
-			while (num < length)
+			string[] segments = Application.persistentDataPath.Split("/"[0]);
+			int i = 0;
+			while (i < segments.Length)
 			{
-				if (array2[num].StartsWith("com."))
+				if (segments[i].StartsWith("com."))
 				{
-					Application.OpenURL(RuntimeServices.op_Addition(androidRateappPath, array2[num]));
+					Application.OpenURL(RuntimeServices.op_Addition(androidRateappPath, segments[i]));
 				}
-				num++;
+				i++;
 			}
 		}
 		else
 		{
-			if (uri == "see_more")
+			if (action == "see_more")
 			{
 				Application.OpenURL("market://details?id=com.quanovex.elnono3dviewer");
 			}
 			else
 			{
-				if (uri == "visit_us")
+				if (action == "visit_us")
 				{
 					Application.OpenURL(visitusPath);
 				}

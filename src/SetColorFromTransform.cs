@@ -30,21 +30,21 @@ public class SetColorFromTransform : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		if ((bool)colorObject)
+		float r = 0f;
+		float g = 0f;
+		float b = 0f;
+		if (colorObject)
 		{
-			num = colorObject.localPosition.x;
-			num2 = colorObject.localPosition.y;
-			num3 = colorObject.localPosition.z;
+			r = colorObject.localPosition.x;
+			g = colorObject.localPosition.y;
+			b = colorObject.localPosition.z;
 		}
-		float num4 = 0f;
-		if ((bool)alphaObject)
+		float a = 0f;
+		if (alphaObject)
 		{
-			num4 = alphaObject.localPosition.z;
+			a = alphaObject.localPosition.z;
 		}
-		Color color = new Color(num, num2, num3, num4);
+		Color color = new Color(r, g, b, a);
 		// Multiplies the colour cached in Start from material matID.
 		renderer.materials[matID].color = thisColor * color * multiplier;
 	}
