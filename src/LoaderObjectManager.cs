@@ -89,12 +89,11 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void SetType(string typeString)
     {
-        string _switch0001 = typeString;
-        if (_switch0001 == ("Flat"))
+        if (typeString == ("Flat"))
         {
             type = LoaderObjectType.Flat;
         }
-        else if (_switch0001 == ("Default"))
+        else if (typeString == ("Default"))
         {
             type = LoaderObjectType.Default;
         }
@@ -133,7 +132,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
             // ReadPixels copies from RenderTexture.active, so the camera's target must be made
             // active and rendered first.
             loaderScreenshotTexture = new UnityEngine.Texture2D(UnityEngine.Screen.width, UnityEngine.Screen.height, UnityEngine.TextureFormat.RGB24, true);
-            loaderScreenshotTexture.ReadPixels(new UnityEngine.Rect((float) 0, (float) 0, (float) UnityEngine.Screen.width, (float) UnityEngine.Screen.height), 0, 0, true);
+            loaderScreenshotTexture.ReadPixels(new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height), 0, 0, true);
             loaderScreenshotTexture.Apply();
             fromCamera.camera.targetTexture = null;
             UnityEngine.Object.Destroy(targetTexture);
@@ -145,8 +144,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
         k.control.SetFullScreen(true);
         k.pageManager.HidePage();
         kCustomWindow[] activeWindows = k.windowManager.GetActiveWindows();
-        int activeWindowsIndex = default(int);
-        activeWindowsIndex = 0;
+        int activeWindowsIndex = 0;
         while (activeWindowsIndex < activeWindows.Length)
         {
             activeWindows[activeWindowsIndex].Hide();
@@ -175,12 +173,11 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
             {
                 // These two values are computed but not used below.
                 float fadeOutCameraTargetDistance = UnityEngine.Vector3.Distance(fadeOutCamera.transform.position, loaderObject.@object.transform.position);
-                float fadeOutCameraViewHeight = 2f * UnityEngine.Mathf.Tan((float) (fadeOutCamera.camera.fieldOfView * 0.5f * UnityEngine.Mathf.PI / 180)) * fadeOutCameraTargetDistance;
+                float fadeOutCameraViewHeight = 2f * UnityEngine.Mathf.Tan(fadeOutCamera.camera.fieldOfView * 0.5f * UnityEngine.Mathf.PI / 180) * fadeOutCameraTargetDistance;
                 // A wider field of view on the loader camera, 1.25 times the old one by default,
                 // makes the fly-in look like a zoom-out.
-                fadeOutCamera.camera.fieldOfView = (float) (fromCamera.camera.fieldOfView * fieldOfViewScale);
-                float fadeOutTargetDistance = default(float);
-                if (!(bool) fromCamera.target)
+                fadeOutCamera.camera.fieldOfView = fromCamera.camera.fieldOfView * fieldOfViewScale;
+                if (!fromCamera.target)
                 {
                     // A camera with no target gets a placeholder one in front of it at an
                     // estimated distance, so the framing can be matched.
@@ -188,40 +185,39 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
                     fromCamera.target = newTargetObj.transform;
                     float averageTargetDistance = 1f;
                     kCameraFirstPerson cameraFirstPerson = (kCameraFirstPerson) fromCamera.gameObject.GetComponent(typeof(kCameraFirstPerson));
-                    if ((bool) cameraFirstPerson && (bool) cameraFirstPerson.controller)
+                    if (cameraFirstPerson && cameraFirstPerson.controller)
                     {
                         // For a first-person camera, the guess is twice the controller height,
                         // e.g. a height of 2 gives 4 units.
                         averageTargetDistance = cameraFirstPerson.controller.height * 2;
                     }
-                    else if ((bool) k.cameraManager)
+                    else if (k.cameraManager)
                     {
                         float distanceSum = 0f;
                         int distanceCount = 0;
-                        int camerasLength = default(int);
-                        camerasLength = 0;
-                        while (camerasLength < k.cameraManager.cameras.Length)
+                        int camerasIndex = 0;
+                        while (camerasIndex < k.cameraManager.cameras.Length)
                         {
-                            if ((bool) k.cameraManager.cameras[camerasLength].target)
+                            if (k.cameraManager.cameras[camerasIndex].target)
                             {
-                                distanceSum += UnityEngine.Vector3.Distance(k.cameraManager.cameras[camerasLength].target.position, k.cameraManager.cameras[camerasLength].transform.position);
+                                distanceSum += UnityEngine.Vector3.Distance(k.cameraManager.cameras[camerasIndex].target.position, k.cameraManager.cameras[camerasIndex].transform.position);
                                 distanceCount++;
                             }
-                            camerasLength++;
+                            camerasIndex++;
                         }
                         // This is the mean target distance over all cameras, scaled by 0.001. If
                         // no camera has a target, the result is 0 divided by 0, which is NaN.
                         averageTargetDistance = distanceSum / distanceCount * 0.001f;
                     }
-                    fromCamera.target.position = (UnityEngine.Vector3) (fromCamera.transform.position + fromCamera.transform.forward * averageTargetDistance);
+                    fromCamera.target.position = fromCamera.transform.position + fromCamera.transform.forward * averageTargetDistance;
                 }
                 float menuCameraTargetDistance = UnityEngine.Vector3.Distance(fromCamera.transform.position, fromCamera.target.position);
-                float viewHeight = 2f * UnityEngine.Mathf.Tan((float) (fromCamera.camera.fieldOfView * 0.5f * UnityEngine.Mathf.PI / 180)) * menuCameraTargetDistance;
+                float viewHeight = 2f * UnityEngine.Mathf.Tan(fromCamera.camera.fieldOfView * 0.5f * UnityEngine.Mathf.PI / 180) * menuCameraTargetDistance;
                 // Places the loader camera so its wider view shows the same height at the target.
                 // For example, at 60° and 10 units the view height is about 11.55; at 75° that
                 // height needs a distance of about 7.53.
-                fadeOutTargetDistance = viewHeight / (2f * UnityEngine.Mathf.Tan((float) (fadeOutCamera.camera.fieldOfView * 0.5f * UnityEngine.Mathf.PI / 180)));
-                fadeOutCamera.transform.position = (UnityEngine.Vector3) (fromCamera.target.position - fromCamera.transform.forward * fadeOutTargetDistance);
+                float fadeOutTargetDistance = viewHeight / (2f * UnityEngine.Mathf.Tan(fadeOutCamera.camera.fieldOfView * 0.5f * UnityEngine.Mathf.PI / 180));
+                fadeOutCamera.transform.position = fromCamera.target.position - fromCamera.transform.forward * fadeOutTargetDistance;
                 fadeOutCamera.transform.rotation = fromCamera.transform.rotation;
                 fadeOutCamera.UpdateCameraOriginals();
                 fadingStruct = k.cameraManager.CreateFadingStruct(fromCamera, toCamera, FadingMethod.CameraView, fromCamera.fadingSpeed, null);
@@ -233,7 +229,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
         }
         // The dummy camera is swapped in a few Update calls later, once the transition exists.
         fadeOutDummySetCountdown = 3;
-        if (k.service.HasRenderPlayer() && (bool) loaderObject)
+        if (k.service.HasRenderPlayer() && loaderObject)
         {
             loaderObject.transform.parent = k.service.GetRenderPlayerObject().transform;
         }
@@ -246,36 +242,16 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
     public virtual void OnBeforeCameraChange(object[] _params)
     {
         masterVolumeInterpolation = false;
-        if (!((bool) k.audioListener))
+        if (!k.audioListener)
         {
             UnityEngine.Debug.Log("!k.audioListener");
             return;
         }
-        object temp_Item = _params[0];
-        if (!(temp_Item is kCameraControl))
-        {
-            temp_Item = RuntimeServices.Coerce(temp_Item, typeof(kCameraControl));
-        }
-        kCameraControl fromCamera = (kCameraControl) temp_Item;
-        object temp_Item_1 = _params[1];
-        if (!(temp_Item_1 is kCameraControl))
-        {
-            temp_Item_1 = RuntimeServices.Coerce(temp_Item_1, typeof(kCameraControl));
-        }
-        kCameraControl toCamera = (kCameraControl) temp_Item_1;
+        kCameraControl fromCamera = (kCameraControl) RuntimeServices.Coerce(_params[0], typeof(kCameraControl));
+        kCameraControl toCamera = (kCameraControl) RuntimeServices.Coerce(_params[1], typeof(kCameraControl));
         CameraChangeMethod changeMethod = (CameraChangeMethod) _params[2];
-        object temp_Item_2 = _params[3];
-        if (!(temp_Item_2 is FlyingStruct))
-        {
-            temp_Item_2 = RuntimeServices.Coerce(temp_Item_2, typeof(FlyingStruct));
-        }
-        FlyingStruct flyingStruct = (FlyingStruct) temp_Item_2;
-        object temp_Item_3 = _params[4];
-        if (!(temp_Item_3 is FadingStruct))
-        {
-            temp_Item_3 = RuntimeServices.Coerce(temp_Item_3, typeof(FadingStruct));
-        }
-        FadingStruct fadingStruct = (FadingStruct) temp_Item_3;
+        FlyingStruct flyingStruct = (FlyingStruct) RuntimeServices.Coerce(_params[3], typeof(FlyingStruct));
+        FadingStruct fadingStruct = (FadingStruct) RuntimeServices.Coerce(_params[4], typeof(FadingStruct));
         if (fromCamera.name == kConstants.LOADER_CAMERA_OBJECT)
         {
             masterVolumeFrom = k.audioListener.GetMasterVolume();
@@ -299,35 +275,15 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void OnCameraChanged(object[] _params)
     {
-        if (!((bool) k.audioListener))
+        if (!k.audioListener)
         {
             return;
         }
-        object temp_Item = _params[0];
-        if (!(temp_Item is kCameraControl))
-        {
-            temp_Item = RuntimeServices.Coerce(temp_Item, typeof(kCameraControl));
-        }
-        kCameraControl fromCamera = (kCameraControl) temp_Item;
-        object temp_Item_1 = _params[1];
-        if (!(temp_Item_1 is kCameraControl))
-        {
-            temp_Item_1 = RuntimeServices.Coerce(temp_Item_1, typeof(kCameraControl));
-        }
-        kCameraControl toCamera = (kCameraControl) temp_Item_1;
+        kCameraControl fromCamera = (kCameraControl) RuntimeServices.Coerce(_params[0], typeof(kCameraControl));
+        kCameraControl toCamera = (kCameraControl) RuntimeServices.Coerce(_params[1], typeof(kCameraControl));
         CameraChangeMethod changeMethod = (CameraChangeMethod) _params[2];
-        object temp_Item_2 = _params[3];
-        if (!(temp_Item_2 is FlyingStruct))
-        {
-            temp_Item_2 = RuntimeServices.Coerce(temp_Item_2, typeof(FlyingStruct));
-        }
-        FlyingStruct flyingStruct = (FlyingStruct) temp_Item_2;
-        object temp_Item_3 = _params[4];
-        if (!(temp_Item_3 is FadingStruct))
-        {
-            temp_Item_3 = RuntimeServices.Coerce(temp_Item_3, typeof(FadingStruct));
-        }
-        FadingStruct fadingStruct = (FadingStruct) temp_Item_3;
+        FlyingStruct flyingStruct = (FlyingStruct) RuntimeServices.Coerce(_params[3], typeof(FlyingStruct));
+        FadingStruct fadingStruct = (FadingStruct) RuntimeServices.Coerce(_params[4], typeof(FadingStruct));
         if (masterVolumeInterpolation)
         {
             k.audioListener.SetMasterVolume(masterVolumeTo);
@@ -337,14 +293,14 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
 
     public virtual void UpdateMasterVolume()
     {
-        if (masterVolumeInterpolation && (bool) k.cameraManager)
+        if (masterVolumeInterpolation && k.cameraManager)
         {
             TransitionStruct transitionStruct = k.cameraManager.GetCurrentTransition();
             if (transitionStruct != null)
             {
                 // The volume follows the transition's smoothTime, which is used as a 0 to 1 lerp
                 // factor.
-                k.audioListener.SetMasterVolume((float) UnityEngine.Mathf.Lerp(masterVolumeFrom, masterVolumeTo, transitionStruct.smoothTime));
+                k.audioListener.SetMasterVolume(UnityEngine.Mathf.Lerp(masterVolumeFrom, masterVolumeTo, transitionStruct.smoothTime));
             }
         }
     }
@@ -375,7 +331,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
                     transitionStruct.fader.targetCamera = dummyCamera;
                     fadeOutCamera.camera.fieldOfView = 60f;
                     fadeOutCamera.UpdateCameraOriginals();
-                    if ((bool) fadeOutCamera.target)
+                    if (fadeOutCamera.target)
                     {
                         fadeOutCamera.UpdateTargetOriginals();
                     }
@@ -412,7 +368,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
         mainCategoryId = _mainCategoryId;
         subCategoryId = _subCategoryId;
         projectId = _projectId;
-        if (!(bool) loaderGameObject)
+        if (!loaderGameObject)
         {
             // Screen autorotation is turned off for the loader unless the logo variant is used.
             if (!useLogo)
@@ -422,7 +378,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
                 UnityEngine.Screen.autorotateToLandscapeLeft = false;
                 UnityEngine.Screen.autorotateToLandscapeRight = false;
             }
-            resourcePath = (string) RuntimeServices.op_Addition(RuntimeServices.op_Addition("RenderPlayerLoadingScene/Prefabs/RenderPlayerLoadingProgress", type.ToString()), useLogo ? "Logo" : System.String.Empty);
+            resourcePath = RuntimeServices.op_Addition(RuntimeServices.op_Addition("RenderPlayerLoadingScene/Prefabs/RenderPlayerLoadingProgress", type.ToString()), useLogo ? "Logo" : System.String.Empty);
             loaderObj = (UnityEngine.GameObject) UnityEngine.Resources.Load(resourcePath, typeof(UnityEngine.GameObject));
             if (!RuntimeServices.ToBool(loaderObj))
             {
@@ -431,18 +387,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
             }
             if (RuntimeServices.ToBool(loaderObj))
             {
-                LoaderObjectManager manager = this;
-                object temp_Item = loaderObj;
-                if (!(temp_Item is UnityEngine.Object))
-                {
-                    temp_Item = RuntimeServices.Coerce(temp_Item, typeof(UnityEngine.Object));
-                }
-                object temp_Item_1 = UnityEngine.Object.Instantiate((UnityEngine.Object) temp_Item);
-                if (!(temp_Item_1 is UnityEngine.GameObject))
-                {
-                    temp_Item_1 = RuntimeServices.Coerce(temp_Item_1, typeof(UnityEngine.GameObject));
-                }
-                manager.loaderGameObject = (UnityEngine.GameObject) temp_Item_1;
+                loaderGameObject = (UnityEngine.GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) loaderObj);
                 // Gives the loader camera the highest fader depth so it draws above the other
                 // cameras.
                 loaderGameObject.GetComponentInChildren<UnityEngine.Camera>().depth = kConstants.MAX_FADER_RENDER_CAMERA_DEPTH;
@@ -471,7 +416,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
 
     public virtual kCameraControl GetLoaderCamera()
     {
-        if (!(bool) loaderObject)
+        if (!loaderObject)
         {
             return null;
         }
