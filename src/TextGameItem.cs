@@ -45,18 +45,18 @@ public class TextGameItem : System.Object
 
 	public virtual bool IsSelected()
 	{
-		bool retquality = false;
+		bool result = false;
 		
 		if (IsText2D())
 		{
-			retquality = AsText2D().GetSelectedState() == TextSelectedState.Selected;
+			result = AsText2D().GetSelectedState() == TextSelectedState.Selected;
 		}
 		else if (IsText3D())
 		{
-			retquality = AsText3D().GetSelectedState() == TextSelectedState.Selected;
+			result = AsText3D().GetSelectedState() == TextSelectedState.Selected;
 		}
 		
-		return retquality;
+		return result;
 	}
 	
 	/// <summary>
@@ -64,17 +64,17 @@ public class TextGameItem : System.Object
 	/// </summary>
 	public virtual bool IsWrong()
 	{
-		bool retquality = false;
+		bool result = false;
 		
 		if (IsText2D())
 		{
-			retquality = AsText2D().GetSelectedState() == TextSelectedState.Wrong;
+			result = AsText2D().GetSelectedState() == TextSelectedState.Wrong;
 		}
 		else if (IsText3D())
 		{
-			retquality = AsText3D().GetSelectedState() == TextSelectedState.Wrong;
+			result = AsText3D().GetSelectedState() == TextSelectedState.Wrong;
 		}
 		
-		return retquality;
+		return result;
 	}
 }

@@ -39,7 +39,7 @@ public class ImageLoader : MonoBehaviour
 		InitInternalImages();
 	}
 	public virtual void InitInternalImages () {
-		Camera[] res = (Camera[])FindObjectsOfType(typeof(Camera));
+		Camera[] cameras = (Camera[])FindObjectsOfType(typeof(Camera));
 		int i;
 		for( i = 0; i < internalImages.Length; ++i ) {
 			data = data.Concat(new ImagesLoaderData[]{ new ImagesLoaderData(internalImages[i].name, internalImages[i]) }).ToArray();
@@ -47,11 +47,9 @@ public class ImageLoader : MonoBehaviour
 			// stored index is the position in internalImages.
 			if ( internalImages[i].GetType() == typeof(RenderTexture) ) {
 				Camera camera = null;
-				Camera[] enumerator = res;
-				for(int i2 = 0; i2 < enumerator.Length; ++i2){
-					Camera res2 = enumerator[i2];
-					if ( res2.targetTexture == internalImages[i] ) {
-						camera = res2;
+				for(int i2 = 0; i2 < cameras.Length; ++i2){
+					if ( cameras[i2].targetTexture == internalImages[i] ) {
+						camera = cameras[i2];
 					}
 				}
 				renderTextureData = renderTextureData.Concat(new ImageLoaderRenderTextureData[]{ new ImageLoaderRenderTextureData(internalImages[i], camera, i) }).ToArray();
@@ -151,7 +149,7 @@ public class ImageLoader : MonoBehaviour
 						AddImage(_filePath, (Texture2D)null, language);
 					}
 				} else if ( k.dataSource.accessMode == DataAccessMode.Internal ) {
-					InternalFileLanguageStruct langStrunck = null;
+					InternalFileLanguageStruct languageFiles = null;
 					Texture2D image = null;
 					string[] split = _filePath.Split(new char[]{ "/"[0] });
 					// Built-in lookups use only the file name without folders or extension, e.g.
@@ -160,9 +158,9 @@ public class ImageLoader : MonoBehaviour
 					if ( language == string.Empty ) {
 						image = k.dataSource.internalFiles.GetImage(imageName);
 					} else {
-						langStrunck = k.dataSource.GetInternalLanguageFiles(language);
-						if ( langStrunck != null ) {
-							image = langStrunck.GetImage(imageName);
+						languageFiles = k.dataSource.GetInternalLanguageFiles(language);
+						if ( languageFiles != null ) {
+							image = languageFiles.GetImage(imageName);
 						}
 					}
 					if ( image ) {
@@ -192,15 +190,14 @@ public class ImageLoader : MonoBehaviour
 		return "languages/" + language + "/";
 	}
 	public virtual void OnSkinChanged ( object[] @params ) {
-		ImageLoaderRenderTextureData[] enumerator = renderTextureData;
-		for(int i = 0; i < enumerator.Length; ++i){
-			ImageLoaderRenderTextureData data = enumerator[i];
-			data.UpdateSize(kGlobals.skinSize);
+		for(int i = 0; i < renderTextureData.Length; ++i){
+			ImageLoaderRenderTextureData textureData = renderTextureData[i];
+			textureData.UpdateSize(kGlobals.skinSize);
 			// The data entry that holds the old render texture takes the resized one.
-			for(int j = 0; j < this.data.Length; ++j){
-				if ( this.data[j].image == internalImages[data.index] ) this.data[j].image = data.renderTexture;
+			for(int j = 0; j < data.Length; ++j){
+				if ( data[j].image == internalImages[textureData.index] ) data[j].image = textureData.renderTexture;
 			}
-			internalImages[data.index] = data.renderTexture;
+			internalImages[textureData.index] = textureData.renderTexture;
 		}
 	}
 }

@@ -84,7 +84,7 @@ public virtual void Initialize(string _url, int _version, int _crc, bool _fromCa
 			
 	string directory = kUtils.ExtractDirectory(kUtils.ClearUrlParameterListFromEnd(_url));
 	string filename = kUtils.ExtractFileName(kUtils.ClearUrlParameterListFromEnd(_url));
-	Uri uuri = new Uri(_url);
+	Uri uri = new Uri(_url);
 	
 	name = filename;
 		
@@ -103,7 +103,7 @@ public virtual void Initialize(string _url, int _version, int _crc, bool _fromCa
 		url = _url;		
 		client = new WebClient();
 		client.Encoding = Encoding.UTF8;
-		client.Proxy = (IWebProxy)downloadManager.GetProxy();
+		client.Proxy = downloadManager.GetProxy();
 		
 		if (wwwType == WWWType.Text) {
 		
@@ -143,7 +143,7 @@ public virtual void Initialize(string _url, int _version, int _crc, bool _fromCa
 
 				client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressChanged);
 				client.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCallback);
-				client.DownloadFileAsync(uuri, localFilePath);
+				client.DownloadFileAsync(uri, localFilePath);
 			}
 			catch (Exception) {
 				Debug.LogError("404 - Not found.");

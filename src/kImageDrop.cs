@@ -43,7 +43,6 @@ public class kImageDrop : kAsset
 	
 	public virtual IEnumerator DoScreenShot()
 	{
-		kImageDrop kScreenshot = this;
 		// Only switches to full screen when it is not already on and the game is not paused. A
 		// timeScale of 0 would stall the WaitForSeconds below.
 		bool performShot = !kGlobals.fullScreen;
@@ -51,7 +50,7 @@ public class kImageDrop : kAsset
 		if (performShot)
 			performShot = Time.timeScale > 0;
 		
-		kScreenshot.switchToFullScreen = performShot;
+		switchToFullScreen = performShot;
 		
 		if (switchToFullScreen)
 		{
@@ -113,17 +112,17 @@ public class kImageDrop : kAsset
 		yield return new WaitForEndOfFrame();
 		// Renders offscreen at the default window size times supersize, independent of the real
 		// screen size, with 24-bit depth and 8x MSAA.
-		RenderTexture tempRen32 = new RenderTexture((int) (kConstants.DEFAULT_WINDOW_WIDTH * supersize), (int) (kConstants.DEFAULT_WINDOW_HEIGHT * supersize), 24, RenderTextureFormat.ARGB32);
-		tempRen32.antiAliasing = 8;
+		RenderTexture renderTexture = new RenderTexture((int) (kConstants.DEFAULT_WINDOW_WIDTH * supersize), (int) (kConstants.DEFAULT_WINDOW_HEIGHT * supersize), 24, RenderTextureFormat.ARGB32);
+		renderTexture.antiAliasing = 8;
 		Camera cam = (Camera) k.cameraManager.GetCurrentCamera().gameObject.GetComponent(typeof(Camera));
-		Texture2D sshot = new Texture2D(tempRen32.width, tempRen32.height, TextureFormat.RGB24, false);
+		Texture2D sshot = new Texture2D(renderTexture.width, renderTexture.height, TextureFormat.RGB24, false);
 		// The camera is disabled and rendered by hand into the target texture, then restored below
 		// so normal rendering goes on.
 		cam.enabled = false;
-		cam.targetTexture = tempRen32;
-		RenderTexture.active = tempRen32;
+		cam.targetTexture = renderTexture;
+		RenderTexture.active = renderTexture;
 		cam.Render();
-		sshot.ReadPixels(new Rect(0f, 0f, tempRen32.width, tempRen32.height), 0, 0);
+		sshot.ReadPixels(new Rect(0f, 0f, renderTexture.width, renderTexture.height), 0, 0);
 		sshot.Apply();
 		
 		if (type != ImageDropType.Screenshot)
@@ -134,7 +133,7 @@ public class kImageDrop : kAsset
 		cam.targetTexture = null;
 		RenderTexture.active = null;
 		cam.ResetAspect();
-		UnityEngine.Object.Destroy(tempRen32);
+		UnityEngine.Object.Destroy(renderTexture);
 		UnityEngine.Object.Destroy(sshot);
 		k.textManager.SetOriginalColors(type);
 		k.events.DoExerciseShotTaken();
@@ -192,9 +191,8 @@ public class kImageDrop : kAsset
 	
 	public virtual void SendBoardGameDatas()
 	{
-		kImageDrop kScreenshot = this;
 		// The board game sends no image and no exercise type; the type goes in the last argument.
-		k.valdatroBookJsonInspector.AddExerciseDropFunction(string.Empty, string.Empty, kConverter.EncodeBase64(kScreenshot.CreateBoardGameStateData()), "boardgame");
+		k.valdatroBookJsonInspector.AddExerciseDropFunction(string.Empty, string.Empty, kConverter.EncodeBase64(CreateBoardGameStateData()), "boardgame");
 		k.service.SendMsgToValdatroBook();
 	}
 	
@@ -222,8 +220,8 @@ public class kImageDrop : kAsset
 		int i = default(int);
 		int j = default(int);
 		int id = default(int);
-		int nofa = 3;
-		int nofc = 5;
+		int maxPairs = 3;
+		int maxNames = 5;
 		JsonData jdata = null;
 		int answerid = 0;
 		string endpart = ",";
@@ -390,9 +388,9 @@ public class kImageDrop : kAsset
 			
 			a = 0;
 			
-			// Trims pairs at random down to nofa (3), but never removes the last pair with the
+			// Trims pairs at random down to maxPairs (3), but never removes the last pair with the
 			// currently shown hint.
-			while (hints.Length > nofa)
+			while (hints.Length > maxPairs)
 			{
 				a = UnityEngine.Random.Range(0, hints.Length);
 				
@@ -403,9 +401,9 @@ public class kImageDrop : kAsset
 				names = kUtils.RemoveItemFromArrayAtIndex(names, a);
 			}
 			
-			// Distractor names are capped at nofc - nofa = 2, so at most 5 answers end up on the
-			// name side.
-			while (removenames.Length > (nofc - nofa))
+			// Distractor names are capped at maxNames - maxPairs = 2, so at most 5 answers end up on
+			// the name side.
+			while (removenames.Length > (maxNames - maxPairs))
 			{
 				a = UnityEngine.Random.Range(0, removenames.Length);
 				removenames = kUtils.RemoveItemFromArrayAtIndex(removenames, a);
@@ -670,8 +668,8 @@ public class kImageDrop : kAsset
 	{
 		int i = default(int);
 		int j = default(int);
-		string ret02 = null;
-		string ret03 = null;
+		string quizPart = null;
+		string hintPart = null;
 		string[] hints = new string[0];
 		string[] names = new string[0];
 		
@@ -704,32 +702,32 @@ public class kImageDrop : kAsset
 		if (hints.Length >= kConstants.BOARD_GAME_REQUIRED_HINT_NUMBER)
 		{
 			// If we want to pass more exercises, we should count this number as a base value and put this into the main statement
-			ret03 += ",\"exercise_0\":{";
-			ret03 += "\"exercise_type\":\"pair\",";
-			ret03 += "\"question_text\":\"\",";
-			ret03 += "\"num_of_answers\":" + (hints.Length + names.Length) + ",";
+			hintPart += ",\"exercise_0\":{";
+			hintPart += "\"exercise_type\":\"pair\",";
+			hintPart += "\"question_text\":\"\",";
+			hintPart += "\"num_of_answers\":" + (hints.Length + names.Length) + ",";
 			
 			for (i = 0; i < hints.Length; i++)
 			{
-				ret03 += "\"answer_" + i  + "\":{";
-				ret03 += "\"text\":\"" + kConverter.ReplaceQuoteMarks(hints[i]) + "\",";
-				ret03 += "\"group\":1,";
-				ret03 += "\"link\":\"" + (hints.Length + i) + "\"";
-				ret03 += "},";
+				hintPart += "\"answer_" + i  + "\":{";
+				hintPart += "\"text\":\"" + kConverter.ReplaceQuoteMarks(hints[i]) + "\",";
+				hintPart += "\"group\":1,";
+				hintPart += "\"link\":\"" + (hints.Length + i) + "\"";
+				hintPart += "},";
 			}
 			
 			for (i = 0; i < names.Length; i++)
 			{
-				ret03 += "\"answer_" + (hints.Length + i)  + "\":{";
-				ret03 += "\"text\":\"" + kConverter.ReplaceQuoteMarks(names[i]) + "\",";
-				ret03 += "\"group\":2,";
-				ret03 += "\"link\":\"" + i + "\"";
-				ret03 += "},";
+				hintPart += "\"answer_" + (hints.Length + i)  + "\":{";
+				hintPart += "\"text\":\"" + kConverter.ReplaceQuoteMarks(names[i]) + "\",";
+				hintPart += "\"group\":2,";
+				hintPart += "\"link\":\"" + i + "\"";
+				hintPart += "},";
 			}
 			
 			// Remove last comma
-			ret03 = ret03.Remove(ret03.Length - 1);
-			ret03 += "}";
+			hintPart = hintPart.Remove(hintPart.Length - 1);
+			hintPart += "}";
 		}
 		
 		//
@@ -748,40 +746,39 @@ public class kImageDrop : kAsset
 		{
 			// If we want to pass more exercises, we should count this number as a base value and put this into the main statement
 			if (hints.Length >= kConstants.BOARD_GAME_REQUIRED_HINT_NUMBER)
-				ret02 += ",\"exercise_1\":{";
+				quizPart += ",\"exercise_1\":{";
 			else
-				ret02 += ",\"exercise_0\":{";
+				quizPart += ",\"exercise_0\":{";
 			
-			ret02 += "\"exercise_type\":\"quiz\",";
-			ret02 += "\"num_of_questions\":" + items.Length + ",";
+			quizPart += "\"exercise_type\":\"quiz\",";
+			quizPart += "\"num_of_questions\":" + items.Length + ",";
 			
 			for (j = 0; j < items.Length; j++)
 			{
-				ret02 += "\"question_" + j + "\":{";
-				ret02 += "\"question_text\":\"" + kConverter.ReplaceQuoteMarks(items[j].question) + "\",";
-				ret02 += "\"num_of_answers\":" + items[j].answers.Length + ",";
+				quizPart += "\"question_" + j + "\":{";
+				quizPart += "\"question_text\":\"" + kConverter.ReplaceQuoteMarks(items[j].question) + "\",";
+				quizPart += "\"num_of_answers\":" + items[j].answers.Length + ",";
 				
 				for (i = 0; i < items[j].answers.Length; i++)
-					ret02 += "\"answer_" + i + "\":{\"text\":\"" + kConverter.ReplaceQuoteMarks(items[j].answers[i]) + "\"},";
+					quizPart += "\"answer_" + i + "\":{\"text\":\"" + kConverter.ReplaceQuoteMarks(items[j].answers[i]) + "\"},";
 				
-				ret02 += "\"correct_answer\":" + items[j].correctAnswer;
-				ret02 += "}" + (j < items.Length - 1 ? "," : string.Empty);
+				quizPart += "\"correct_answer\":" + items[j].correctAnswer;
+				quizPart += "}" + (j < items.Length - 1 ? "," : string.Empty);
 			}
 
-			ret02 += "}";
+			quizPart += "}";
 		}
 		
-		// The exercise count must match the blocks in ret03 and ret02. A null string concatenates
-		// as empty, so a missing block adds nothing.
+		// The exercise count must match the blocks in hintPart and quizPart. A null string
+		// concatenates as empty, so a missing block adds nothing.
 		stateData = "{\"num_of_exercises\":" + ((hints.Length < kConstants.BOARD_GAME_REQUIRED_HINT_NUMBER ? 0 : 1) + (items.Length > 0 ? 1 : 0));
-		stateData += ret03 + ret02 + "}";
+		stateData += hintPart + quizPart + "}";
 		Debug.Log(stateData.Replace("\n", " "));
 		return stateData;
 	}
 	
 	public override void OnScreenshotModeEnabled(object[] @params)
 	{
-		kImageDrop kScreenshot = this;
 		int i = default(int);
 		type = (ImageDropType) @params[0];
 		
@@ -803,7 +800,7 @@ public class kImageDrop : kAsset
 		if (k.virtualJoystick.IsAttached())
 			k.virtualJoystick.SetActive(false);
 		
-		kScreenshot.Shot();
+		Shot();
 	}
 	
 	public override void OnScreenshotModeDisabled()
