@@ -43,17 +43,16 @@ public class kTextGame : kAsset
 	// Functions
 	public virtual void Play()
 	{
-		kTextGame self = this;
 		// Cleared first so a run that aborts on no items leaves no stale arrays behind.
-		self.ResetData();
-		self.ResetScores();
+		ResetData();
+		ResetScores();
 		
-		self.SetSelectedItem(null);
+		SetSelectedItem(null);
 		
 		kService.textManager.ClearSelected();
-		self.availableItems = self.CollectAvailableItems();
+		availableItems = CollectAvailableItems();
 		
-		if (self.availableItems.Length == 0)
+		if (availableItems.Length == 0)
 		{
 			Debug.LogWarning(kLogMessages.WRN_TEXTGAME_NO_GAME_ITEMS);
 			
@@ -62,23 +61,22 @@ public class kTextGame : kAsset
 		
 		// Labels are hidden only after at least one candidate exists, so an empty scene keeps its
 		// labels visible.
-		self.HideAvailableItemsText();
+		HideAvailableItemsText();
 		
-		self.gameItems = self.GetRandomItems(self.maxQuestion);
+		gameItems = GetRandomItems(maxQuestion);
 		// ResetScores has just set realMaxQuestion to maxQuestion; it is lowered only when fewer
 		// items could be drawn.
-		if (self.gameItems.Length < self.maxQuestion) self.realMaxQuestion = self.gameItems.Length;
+		if (gameItems.Length < maxQuestion) realMaxQuestion = gameItems.Length;
 		
-		self.ShowScores();
-		self.ShowWindow();
+		ShowScores();
+		ShowWindow();
 		
-		self.isPlaying = true;
+		isPlaying = true;
 	}
 
 	public virtual bool CanPlay()
 	{
-		kTextGame self = (kTextGame)this;
-		TextGameItem[] items = self.CollectAvailableItems();
+		TextGameItem[] items = CollectAvailableItems();
 		return items.Length > 0;
 	}
 	
@@ -88,24 +86,22 @@ public class kTextGame : kAsset
 	/// </summary>
 	public virtual void PlayNext()
 	{
-		kTextGame self = (kTextGame)this;
+		ResetScores();
 		
-		self.ResetScores();
-		
-		self.SetSelectedItem(null);
+		SetSelectedItem(null);
 		
 		kService.textManager.ClearSelected();
 		
-		self.HideAvailableItemsText();
-		self.ShowAvailableItems();
+		HideAvailableItemsText();
+		ShowAvailableItems();
 		
-		self.gameItems = self.GetRandomItems(self.maxQuestion);
-		if (self.gameItems.Length < self.maxQuestion) self.realMaxQuestion = self.gameItems.Length;
+		gameItems = GetRandomItems(maxQuestion);
+		if (gameItems.Length < maxQuestion) realMaxQuestion = gameItems.Length;
 		
-		self.ShowScores();
-		self.ShowWindow();
+		ShowScores();
+		ShowWindow();
 		
-		self.isPlaying = true;
+		isPlaying = true;
 	}
 	
 	/// <summary>
@@ -114,20 +110,18 @@ public class kTextGame : kAsset
 	/// </summary>
 	public virtual void Stop(bool hideImmediate)
 	{
-		kTextGame self = (kTextGame)this;
-		
-		self.SetSelectedItem(null);
+		SetSelectedItem(null);
 		
 		kService.textManager.ClearSelected();
 		
-		self.HideWindow(hideImmediate);
-		self.ShowAvailableItems();
-		self.ShowAvailableItemsText();
+		HideWindow(hideImmediate);
+		ShowAvailableItems();
+		ShowAvailableItemsText();
 		
-		self.ResetData();
-		self.ResetScores();
+		ResetData();
+		ResetScores();
 		
-		self.isPlaying = false;
+		isPlaying = false;
 	}
 	
 	public virtual void Stop()
@@ -140,12 +134,10 @@ public class kTextGame : kAsset
 	/// </summary>
 	public virtual void SetNongameItemsVisible(bool _state)
 	{
-		kTextGame self = (kTextGame)this;
-		
-		if (self.isPlaying)
+		if (isPlaying)
 		{
-			if (_state) self.ShowNongameItems();
-			else self.HideNongameItems();
+			if (_state) ShowNongameItems();
+			else HideNongameItems();
 		}
 	}
 	
@@ -166,11 +158,9 @@ public class kTextGame : kAsset
 	
 	public virtual void DoCorrect()
 	{
-		kTextGame self = (kTextGame)this;
-		
-		self.scoreCorrect++;
-		self.currentQuestion++;
-		self.ShowScores();
+		scoreCorrect++;
+		currentQuestion++;
+		ShowScores();
 		
 		// Next
 		kTextGameWindow tgw = kService.textGameWindow;
@@ -178,12 +168,12 @@ public class kTextGame : kAsset
 		// rated.
 		if (tgw.GetButtonsCount() == 0)
 		{
-			tgw.SetEvaluationIndex(self.GetScoreEvaluation());
+			tgw.SetEvaluationIndex(GetScoreEvaluation());
 			tgw.SetEvaluation(true);
 			
 			// Back
-			self.ShowAvailableItemsText();
-			self.isPlaying = false;
+			ShowAvailableItemsText();
+			isPlaying = false;
 		}
 		else
 		{
@@ -193,9 +183,8 @@ public class kTextGame : kAsset
 	
 	public virtual void DoWrong()
 	{
-		kTextGame self = (kTextGame)this;
-		self.scoreWrong++;
-		self.ShowScores();
+		scoreWrong++;
+		ShowScores();
 	}
 	
 	/// <summary>
@@ -274,30 +263,29 @@ public class kTextGame : kAsset
 	/// </summary>
 	private TextGameItem[] GetRandomItems(int count)
 	{
-		kTextGame self = (kTextGame)this;
 		double MAX_RETRY = 300;
 		
 		TextGameItem[] gameItems = new TextGameItem[0];
 		
 		// Every used flag is cleared first, so each round draws from the whole pool.
-		self.ResetAvailableItems();
+		ResetAvailableItems();
 		
 		// Example: count 10 with 6 available items gives at most 6 questions.
-		if (count > self.availableItems.Length) count = self.availableItems.Length;
+		if (count > availableItems.Length) count = availableItems.Length;
 		
 		for(int i = 0; i < count; i++)
 		{
 			// Refills the pool if every item has been marked used.
-			if (self.AreAllAvailableItemsUsed()) self.ResetAvailableItems();
+			if (AreAllAvailableItemsUsed()) ResetAvailableItems();
 			
-			int itemindex = UnityEngine.Random.Range(0, self.availableItems.Length);
-			TextGameItem item = self.availableItems[itemindex];
+			int itemindex = UnityEngine.Random.Range(0, availableItems.Length);
+			TextGameItem item = availableItems[itemindex];
 			
 			double retrycount = 0;
-			while ((item.used || self.IsStringInItems(item.text, gameItems) || kUtils.StringEmpty(item.text) || item.text == kConstants.STRING_TRIPLE_DOTS) && retrycount < MAX_RETRY)
+			while ((item.used || IsStringInItems(item.text, gameItems) || kUtils.StringEmpty(item.text) || item.text == kConstants.STRING_TRIPLE_DOTS) && retrycount < MAX_RETRY)
 			{
-				itemindex = UnityEngine.Random.Range(0, self.availableItems.Length);
-				item = self.availableItems[itemindex];
+				itemindex = UnityEngine.Random.Range(0, availableItems.Length);
+				item = availableItems[itemindex];
 				retrycount++;
 			}
 			
@@ -311,10 +299,10 @@ public class kTextGame : kAsset
 		}
 		
 		// Set used for items with the same text
-		for (int i = 0; i < self.availableItems.Length; i++)
+		for (int i = 0; i < availableItems.Length; i++)
 		{
-			TextGameItem tmpitem = self.availableItems[i];
-			if (self.IsStringInItems(tmpitem.text, gameItems) && !tmpitem.used)
+			TextGameItem tmpitem = availableItems[i];
+			if (IsStringInItems(tmpitem.text, gameItems) && !tmpitem.used)
 			{
 				tmpitem.used = true;
 				tmpitem.done = false;
@@ -403,11 +391,9 @@ public class kTextGame : kAsset
 	/// </summary>
 	private void HideNongameItems()
 	{
-		kTextGame self = (kTextGame)this;
-		
 		foreach (TextGameItem t in availableItems)
 		{
-			if ((!gameItems.Contains(t)) && (!self.IsStringInItems(t.text, gameItems)))
+			if ((!gameItems.Contains(t)) && (!IsStringInItems(t.text, gameItems)))
 			{
 				if (t.IsText2D()) t.AsText2D().SetVisible(false, true);
 				else if (t.IsText3D()) t.AsText3D().SetVisible(false, true);
@@ -424,11 +410,9 @@ public class kTextGame : kAsset
 	
 	private void ShowNongameItems()
 	{
-		kTextGame self = (kTextGame)this;
-		
 		foreach (TextGameItem t in availableItems)
 		{
-			if((!gameItems.Contains(t)) && (!self.IsStringInItems(t.text, gameItems)))
+			if((!gameItems.Contains(t)) && (!IsStringInItems(t.text, gameItems)))
 			{
 				if (t.IsText2D()) t.AsText2D().SetVisible(true, true);
 				else if (t.IsText3D()) t.AsText3D().SetVisible(true, true);
@@ -673,14 +657,12 @@ public class kTextGame : kAsset
 	/// </summary>
 	public override void OnText2DClick(object[] @params)
 	{
-		kTextGame self = (kTextGame)this;
-		
-		if (self.isPlaying)
+		if (isPlaying)
 		{
 			kText2D text2D  = @params[0] as kText2D;
 			TextRegion region = (TextRegion)@params[1];
 			
-			TextGameItem item = self.GetItem(text2D);
+			TextGameItem item = GetItem(text2D);
 
 			if ((item != null) && (region == TextRegion.Text))
 			{
@@ -689,14 +671,14 @@ public class kTextGame : kAsset
 				if (text2D.GetSelectedState() != TextSelectedState.Normal)
 				{
 					
-					self.SetSelectedItem(item);
+					SetSelectedItem(item);
 					if (kService.textGameWindow.HasSelectedButton())
-					self.DoCheckItemWithButton();
+					DoCheckItemWithButton();
 				}
 				else
 				{
 					kService.textGameWindow.UnselectButton();
-					self.SetSelectedItem(null);
+					SetSelectedItem(null);
 				}
 			}
 		}
@@ -704,28 +686,26 @@ public class kTextGame : kAsset
 	
 	public override void OnText3DClick(object[] @params)
 	{
-		kTextGame self = (kTextGame)this;
-		
-		if (self.isPlaying)
+		if (isPlaying)
 		{
 			kText3D text3D  = @params[0] as kText3D;
 			TextRegion region = (TextRegion)@params[1];
 			
-			TextGameItem item = self.GetItem(text3D);
+			TextGameItem item = GetItem(text3D);
 			
 			if ((item != null) && (region == TextRegion.Text))
 			{
 				if (text3D.GetSelectedState() != TextSelectedState.Normal)
 				{
 					
-					self.SetSelectedItem(item);
+					SetSelectedItem(item);
 					if (kService.textGameWindow.HasSelectedButton())
-					self.DoCheckItemWithButton();
+					DoCheckItemWithButton();
 				}
 				else
 				{
 					kService.textGameWindow.UnselectButton();
-					self.SetSelectedItem(null);
+					SetSelectedItem(null);
 				}
 			}
 		}
