@@ -495,18 +495,18 @@ public override void  Awake (){
 		// destroy the source separately in that case.
 		if (source && targetWidth > 0 && targetHeight > 0 && source.width == targetWidth && source.height == targetHeight) result = source;
 		else{
-			Texture2D texture1 = null;
+			Texture2D scaledTexture = null;
 			if (source && targetWidth > 0 && targetHeight > 0) {
-				texture1 = new Texture2D((int)targetWidth, (int)targetHeight, source.format, true);
-				var pixels = texture1.GetPixels(0);
-				var incX = (1f / (float)targetWidth) * (float)1;
-				var incY = (1f / (float)targetHeight) * (float)1;
-				var xOffset = (1f / (float)source.width) * (float)1;
-				var yOffset = (1f / (float)source.height) * (float)1;
+				scaledTexture = new Texture2D(targetWidth, targetHeight, source.format, true);
+				var pixels = scaledTexture.GetPixels(0);
+				var incX = 1f / targetWidth;
+				var incY = 1f / targetHeight;
+				var xOffset = 1f / source.width;
+				var yOffset = 1f / source.height;
 				Color32[] data = null;
 				// When enlarging on either axis the offsets are zero, so all nine samples hit the
 				// same point and the result is plain bilinear.
-				if (targetWidth >= source.width || targetHeight >= source.height) {xOffset = (float)0; yOffset = (float)0;}
+				if (targetWidth >= source.width || targetHeight >= source.height) {xOffset = 0f; yOffset = 0f;}
 				else if (targetWidth < (source.width / 8f) && targetHeight < (source.height / 8f)) {
 					// Only screenshots are resized, because reading mip levels 3, 2 or 1 needs the
 					// mipmaps created in CreateScreenshotTexture. Other textures get mip 0 written
@@ -544,18 +544,18 @@ public override void  Awake (){
 					var p9 = source.GetPixelBilinear(incX * (float)(index % (int)targetWidth) + xOffset, incY * Mathf.Floor(index / (int)targetWidth) + yOffset);
 					// Weights are center 1, edges 2 and corners 1, so 4 corners + 4×2 edges + 1
 					// center gives the divisor of 13.
-					var r = (p1.r+p2.r+p3.r+p4.r+p5.r+p6.r+p7.r+p8.r+p9.r+p2.r+p4.r+p6.r+p8.r) / (float)13;
-					var g = (p1.g+p2.g+p3.g+p4.g+p5.g+p6.g+p7.g+p8.g+p9.g+p2.g+p4.g+p6.g+p8.g) / (float)13;
-					var b = (p1.b+p2.b+p3.b+p4.b+p5.b+p6.b+p7.b+p8.b+p9.b+p2.b+p4.b+p6.b+p8.b) / (float)13;
-					var a = (p1.a+p2.a+p3.a+p4.a+p5.a+p6.a+p7.a+p8.a+p9.a+p2.a+p4.a+p6.a+p8.a) / (float)13;
+					var r = (p1.r+p2.r+p3.r+p4.r+p5.r+p6.r+p7.r+p8.r+p9.r+p2.r+p4.r+p6.r+p8.r) / 13f;
+					var g = (p1.g+p2.g+p3.g+p4.g+p5.g+p6.g+p7.g+p8.g+p9.g+p2.g+p4.g+p6.g+p8.g) / 13f;
+					var b = (p1.b+p2.b+p3.b+p4.b+p5.b+p6.b+p7.b+p8.b+p9.b+p2.b+p4.b+p6.b+p8.b) / 13f;
+					var a = (p1.a+p2.a+p3.a+p4.a+p5.a+p6.a+p7.a+p8.a+p9.a+p2.a+p4.a+p6.a+p8.a) / 13f;
 					pixels[index] = new Color(r, g, b, a);
 					index++;
 				}
-				texture1.SetPixels(pixels, 0);
-				texture1.Apply();
+				scaledTexture.SetPixels(pixels, 0);
+				scaledTexture.Apply();
 			}
 			// Null when the source is missing or either target dimension is zero or negative.
-			result = texture1;
+			result = scaledTexture;
 		}
 		return result;
 	}
