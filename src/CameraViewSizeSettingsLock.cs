@@ -40,22 +40,20 @@ public class CameraViewSizeSettingsLock : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void UpdateViewSize()
     {
-        int viewSizeSettingsIndex = default(int);
-        int camerasIndex = default(int);
-        viewSizeSettingsIndex = 0;
+        int viewSizeSettingsIndex = 0;
         while (viewSizeSettingsIndex < viewSizeSettings.Length)
         {
             viewSizeSettings[viewSizeSettingsIndex].name = string.Empty;
-            camerasIndex = 0;
+            int camerasIndex = 0;
             // An entry whose cameras array is null throws here, so entries need at least an empty
             // array.
             while (camerasIndex < viewSizeSettings[viewSizeSettingsIndex].cameras.Length)
             {
                 viewSizeSettings[viewSizeSettingsIndex].cameras[camerasIndex].SetViewSize(viewSizeSettings[viewSizeSettingsIndex].viewSize);
-                viewSizeSettings[viewSizeSettingsIndex].name = (string) RuntimeServices.op_Addition(viewSizeSettings[viewSizeSettingsIndex].name, RuntimeServices.op_Addition(viewSizeSettings[viewSizeSettingsIndex].cameras[camerasIndex].name, " "));
+                viewSizeSettings[viewSizeSettingsIndex].name = RuntimeServices.op_Addition(viewSizeSettings[viewSizeSettingsIndex].name, RuntimeServices.op_Addition(viewSizeSettings[viewSizeSettingsIndex].cameras[camerasIndex].name, " "));
                 camerasIndex++;
             }
-            viewSizeSettings[viewSizeSettingsIndex].name = (string) RuntimeServices.op_Addition(viewSizeSettings[viewSizeSettingsIndex].name, viewSizeSettings[viewSizeSettingsIndex].viewSize);
+            viewSizeSettings[viewSizeSettingsIndex].name = RuntimeServices.op_Addition(viewSizeSettings[viewSizeSettingsIndex].name, viewSizeSettings[viewSizeSettingsIndex].viewSize);
             viewSizeSettingsIndex++;
         }
     }

@@ -378,7 +378,7 @@ public class LoaderObjectManager : UnityEngine.MonoBehaviour
                 UnityEngine.Screen.autorotateToLandscapeLeft = false;
                 UnityEngine.Screen.autorotateToLandscapeRight = false;
             }
-            resourcePath = RuntimeServices.op_Addition(RuntimeServices.op_Addition("RenderPlayerLoadingScene/Prefabs/RenderPlayerLoadingProgress", type.ToString()), useLogo ? "Logo" : System.String.Empty);
+            resourcePath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(kConstants.LOADER_PREFAB, type.ToString()), useLogo ? "Logo" : System.String.Empty);
             loaderObj = (UnityEngine.GameObject) UnityEngine.Resources.Load(resourcePath, typeof(UnityEngine.GameObject));
             if (!RuntimeServices.ToBool(loaderObj))
             {
